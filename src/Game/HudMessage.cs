@@ -4,6 +4,13 @@ using UnityEngine;
 [Serializable]
 public class HudMessage
 {
+    public enum MessageType
+    {
+        Default,
+        Goal,
+        Achievement
+    }
+
     [SerializeField]
     protected Label m_label;
     [SerializeField]

@@ -3,29 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class ItemToRecycle
-{
-  public FoodItem m_item;
-  public float m_time;
-
-  public ItemToRecycle(FoodItem m_item, float m_time)
-  {
-    this.m_item = m_item;
-    this.m_time = m_time;
-  }
-}
-
-public class CoinToCollect 
-{
-  public CoinsItem m_item;
-  public float m_time;
-  public CoinToCollect(CoinsItem m_item, float m_time) 
-  {
-    this.m_item = m_item;
-    this.m_time = m_time;
-  }
-}
-
 [Serializable]
 public class UpgradesManager : SingletonGameObject<UpgradesManager> 
 {

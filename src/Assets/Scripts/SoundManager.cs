@@ -39,7 +39,7 @@ public class SoundManager : Singleton<SoundManager>
 		base.DeInit();
 	}
 	
-	public void RegisterSound(AudioSource source, bool music)
+	public void RegisterSound(AudioSource source, bool music = false)
 	{
 		if(music)
 		{
@@ -53,7 +53,7 @@ public class SoundManager : Singleton<SoundManager>
 		}
 	}
 	
-	public void DeregisterSound(AudioSource source, bool music)
+	public void DeregisterSound(AudioSource source, bool music = false)
 	{
 		if(music)
 		{

@@ -10,6 +10,7 @@ public class ButtonArea
 		Hover,
 		Active,
 		Pressed,
+		Inactive = Normal,
 	}
 	[SerializeField]private Rect m_position;
 	[SerializeField]private bool m_config;

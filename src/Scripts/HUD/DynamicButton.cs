@@ -126,9 +126,9 @@ public class DynamicButton : ButtonWithText
 			GUIUtility.ScaleAroundPivot(m_scale,m_pivotPoint);
 		}
 	}
-	public override void SetState(bool state)
+	public override void SetState(bool active)
 	{
-		m_state=state;
+		m_state=active;
 	}
 	public void SetSettings(float f,float b, float scale)
 	{
@@ -136,9 +136,9 @@ public class DynamicButton : ButtonWithText
 		m_backTime=b;
 		
 	}
-	public void SetType(bool type)
+	public void SetType(bool pressed)
 	{
-		m_type=type;
+		m_type=pressed;
 	}
 	public float GetCurrentScale()
 	{

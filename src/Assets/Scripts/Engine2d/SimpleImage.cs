@@ -151,7 +151,7 @@ public class SimpleImage
 		GUI.color = color;
 	}
 	
-	public void Draw(Rect rect, float angle, float scale, Vector2 point, float alpha)
+	public void Draw(Rect rect, float angle, float scale, Vector2 point, float alpha = 1.0f)
 	{
 		var color = GUI.color;
 		var prevAlpha = color.a;

@@ -22,7 +22,8 @@ public class Customer
 		Coming,
 		Waiting,
 		Queue,
-		Leaving
+		Leaving,
+		Out = Inactive
 	}
 
 	private int 		m_place = -1;
@@ -59,7 +60,7 @@ public class Customer
 	private int 		m_earned;
 	private int 		m_tips;
 
-	public void Init(TextureAtlas customersAtlas, TextureAtlas foodAtlas, float prevDelayTime, float timeBonus, bool first)
+	public void Init(TextureAtlas customersAtlas, TextureAtlas foodAtlas, float prevDelayTime, float timeBonus, bool first = false)
 	{
 		m_customerObject.Init();
 

@@ -153,6 +153,13 @@ class InteriorUpgrade : LocationUpgrade
 [System.Serializable] 
 class KitchenUpgrade
 {
+	public enum Type
+	{
+		Autofill,
+		CoinsCollector,
+		DustBin
+	}
+
 	[SerializeField]
 	private int 	m_costs;
 	[SerializeField]

@@ -312,9 +312,9 @@ public class FrontendManager : SingletonGameObject<FrontendManager>
         return m_firstLounch;
     }
 
-    public  void            SetFirstLounch(bool first)
+    public  void            SetFirstLounch(bool firstLounch)
     {
-        m_firstLounch = first;
+        m_firstLounch = firstLounch;
     }
 
     public  Menu            CurrentMenu
@@ -372,7 +372,7 @@ public class FrontendManager : SingletonGameObject<FrontendManager>
         return m_backImage != null;
     }
 
-    public void SetActive(bool active, bool pauseMusic)
+    public void SetActive(bool active, bool pauseMusic = false)
     {
         if(CurrentPanel != null)
         {

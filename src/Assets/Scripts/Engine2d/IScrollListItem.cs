@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IScrollListItem
+{
+	void Draw(Rect rect);
+}

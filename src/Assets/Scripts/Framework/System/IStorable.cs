@@ -1,0 +1,6 @@
+public interface IStorable
+{
+	void Load();
+	void Save();
+	void Reset();
+}

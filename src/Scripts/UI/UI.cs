@@ -1,0 +1,4 @@
+// The namespace of the profile parts' UI (ProfilePlayers.cs, ProfileUpgrades.cs: using UI).
+namespace UI
+{
+}

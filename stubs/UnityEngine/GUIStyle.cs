@@ -1,0 +1,165 @@
+// Stand-in for the Unity engine: GUIStyle, GUIStyleState, GUIContent, GUISkin and GUISettings.
+// Text is measured with a fixed-width estimate from the font's pixel size.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public sealed class GUIStyleState
+	{
+		[SerializeField]
+		private Color m_TextColor = new Color(0.0f, 0.0f, 0.0f, 1.0f);
+
+		public Color textColor
+		{
+			get { return m_TextColor; }
+			set { m_TextColor = value; }
+		}
+	}
+
+	[Serializable]
+	public sealed class GUIStyle
+	{
+		private static GUIStyle sm_none;
+
+		[SerializeField]
+		private GUIStyleState m_Normal = new GUIStyleState();
+		[SerializeField]
+		private Font m_Font;
+		[SerializeField]
+		private TextAnchor m_Alignment;
+		[SerializeField]
+		private bool m_WordWrap;
+
+		public GUIStyle()
+		{
+		}
+
+		public static GUIStyle none
+		{
+			get
+			{
+				if (sm_none == null)
+				{
+					sm_none = new GUIStyle();
+				}
+				return sm_none;
+			}
+		}
+
+		public GUIStyleState normal
+		{
+			get { return m_Normal; }
+			set { m_Normal = value; }
+		}
+
+		public Font font
+		{
+			get { return m_Font; }
+			set { m_Font = value; }
+		}
+
+		public TextAnchor alignment
+		{
+			get { return m_Alignment; }
+			set { m_Alignment = value; }
+		}
+
+		public bool wordWrap
+		{
+			get { return m_WordWrap; }
+			set { m_WordWrap = value; }
+		}
+
+		public Vector2 CalcSize(GUIContent content)
+		{
+			return MeasureText(content == null ? string.Empty : content.text);
+		}
+
+		internal int FontSize
+		{
+			get { return m_Font == null ? 13 : m_Font.Size; }
+		}
+
+		internal float LineHeight
+		{
+			get { return (float)Math.Ceiling(FontSize * 1.2f); }
+		}
+
+		// Width of one line of text: half the pixel size per character.
+		internal float MeasureWidth(string text)
+		{
+			return (float)Math.Ceiling(FontSize * 0.5f * (text ?? string.Empty).Length);
+		}
+
+		internal Vector2 MeasureText(string text)
+		{
+			string[] lines = (text ?? string.Empty).Replace("\r", string.Empty).Split('\n');
+			float width = 0.0f;
+			foreach (string line in lines)
+			{
+				width = Math.Max(width, MeasureWidth(line));
+			}
+			return new Vector2(width, LineHeight * lines.Length);
+		}
+
+		internal static void ResetStatics()
+		{
+			sm_none = null;
+		}
+	}
+
+	[Serializable]
+	public sealed class GUIContent
+	{
+		[SerializeField]
+		private string m_Text = string.Empty;
+
+		public GUIContent()
+		{
+		}
+
+		internal GUIContent(string text)
+		{
+			m_Text = text ?? string.Empty;
+		}
+
+		public string text
+		{
+			get { return m_Text; }
+			set { m_Text = value ?? string.Empty; }
+		}
+	}
+
+	public sealed class GUISettings
+	{
+		private Color m_CursorColor = Color.white;
+		private Color m_SelectionColor = new Color(0.5f, 0.5f, 1.0f, 1.0f);
+
+		internal GUISettings()
+		{
+		}
+
+		public Color cursorColor
+		{
+			get { return m_CursorColor; }
+			set { m_CursorColor = value; }
+		}
+
+		public Color selectionColor
+		{
+			get { return m_SelectionColor; }
+			set { m_SelectionColor = value; }
+		}
+	}
+
+	public sealed class GUISkin : ScriptableObject
+	{
+		private GUISettings m_Settings = new GUISettings();
+
+		public GUISettings settings
+		{
+			get { return m_Settings; }
+		}
+	}
+}
