@@ -14,6 +14,7 @@ namespace UnityEngine
 		private bool m_playOnAwake = true;
 
 		private bool m_isPlaying;
+		private bool m_paused;
 		private float m_time;
 		private int m_playFrame;
 
@@ -40,21 +41,29 @@ namespace UnityEngine
 			{
 				return;
 			}
-			if (!m_isPlaying)
+			// Play restarts the clip, or resumes it after Pause.
+			if (!m_paused)
 			{
-				m_playFrame = Time.frameCount;
+				m_time = 0.0f;
 			}
+			m_paused = false;
+			m_playFrame = Time.frameCount;
 			m_isPlaying = true;
 		}
 
 		public void Pause()
 		{
+			if (m_isPlaying)
+			{
+				m_paused = true;
+			}
 			m_isPlaying = false;
 		}
 
 		public void Stop()
 		{
 			m_isPlaying = false;
+			m_paused = false;
 			m_time = 0.0f;
 		}
 

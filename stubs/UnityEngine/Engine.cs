@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -48,11 +47,11 @@ namespace UnityEngine
 			Console.Error.WriteLine("[engine] " + message);
 		}
 
-		internal static void LogOnce(string message)
+		internal static void WarnOnce(string message)
 		{
 			if (sm_loggedOnce.Add(message))
 			{
-				Debug.LogError(message);
+				Debug.LogWarning(message, null);
 			}
 		}
 
@@ -574,11 +573,11 @@ namespace UnityEngine
 
 		private static void ProcessLoads()
 		{
-			int guard = 0;
-			while (sm_pendingLoads.Count > 0 && guard++ < 100)
+			// Loads asked for while these load (from Awake) wait for the next frame.
+			PendingLoad[] batch = sm_pendingLoads.ToArray();
+			sm_pendingLoads.Clear();
+			foreach (PendingLoad load in batch)
 			{
-				PendingLoad load = sm_pendingLoads[0];
-				sm_pendingLoads.RemoveAt(0);
 				LoadScene(load.m_name, load.m_additive);
 				if (load.m_operation != null)
 				{
@@ -590,6 +589,12 @@ namespace UnityEngine
 		// Loads a scene now: a single load destroys what is not DontDestroyOnLoad first.
 		internal static void LoadScene(string name, bool additive)
 		{
+			string path = ScenePath(name);
+			if (string.IsNullOrEmpty(name) || !File.Exists(path))
+			{
+				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+				return;
+			}
 			if (!additive)
 			{
 				foreach (GameObject go in sm_gameObjects.ToArray())
@@ -602,35 +607,27 @@ namespace UnityEngine
 				ProcessDestroys();
 			}
 			WriteLine("scene " + name);
-			string path = ScenePath(name);
 			List<GameObject> created = new List<GameObject>();
-			if (File.Exists(path))
+			using (System.Text.Json.JsonDocument doc = Serialization.ParseFile(path))
 			{
-				using (System.Text.Json.JsonDocument doc = Serialization.ParseFile(path))
+				if (doc != null)
 				{
-					if (doc != null)
+					System.Text.Json.JsonElement root = doc.RootElement;
+					if (root.ValueKind == System.Text.Json.JsonValueKind.Array)
 					{
-						System.Text.Json.JsonElement root = doc.RootElement;
-						if (root.ValueKind == System.Text.Json.JsonValueKind.Array)
+						foreach (System.Text.Json.JsonElement entry in root.EnumerateArray())
 						{
-							foreach (System.Text.Json.JsonElement entry in root.EnumerateArray())
+							if (entry.ValueKind == System.Text.Json.JsonValueKind.Object)
 							{
-								if (entry.ValueKind == System.Text.Json.JsonValueKind.Object)
-								{
-									created.Add(Serialization.CreateGameObject(entry, false, path, null));
-								}
+								created.Add(Serialization.CreateGameObject(entry, false, path, null));
 							}
 						}
-						else
-						{
-							Debug.LogError(path + ": a scene is a JSON array of GameObjects.");
-						}
+					}
+					else
+					{
+						Debug.LogError(path + ": a scene is a JSON array of GameObjects.");
 					}
 				}
-			}
-			else
-			{
-				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 			}
 			if (!additive)
 			{

@@ -8,12 +8,12 @@ namespace UnityEngine
 	public sealed class GUIStyleState
 	{
 		[SerializeField]
-		private Color m_TextColor = new Color(0.0f, 0.0f, 0.0f, 1.0f);
+		private Color m_textColor = new Color(0.0f, 0.0f, 0.0f, 1.0f);
 
 		public Color textColor
 		{
-			get { return m_TextColor; }
-			set { m_TextColor = value; }
+			get { return m_textColor; }
+			set { m_textColor = value; }
 		}
 	}
 
@@ -23,13 +23,13 @@ namespace UnityEngine
 		private static GUIStyle sm_none;
 
 		[SerializeField]
-		private GUIStyleState m_Normal = new GUIStyleState();
+		private GUIStyleState m_normal = new GUIStyleState();
 		[SerializeField]
-		private Font m_Font;
+		private Font m_font;
 		[SerializeField]
-		private TextAnchor m_Alignment;
+		private TextAnchor m_alignment;
 		[SerializeField]
-		private bool m_WordWrap;
+		private bool m_wordWrap;
 
 		public GUIStyle()
 		{
@@ -49,26 +49,26 @@ namespace UnityEngine
 
 		public GUIStyleState normal
 		{
-			get { return m_Normal; }
-			set { m_Normal = value; }
+			get { return m_normal; }
+			set { m_normal = value; }
 		}
 
 		public Font font
 		{
-			get { return m_Font; }
-			set { m_Font = value; }
+			get { return m_font; }
+			set { m_font = value; }
 		}
 
 		public TextAnchor alignment
 		{
-			get { return m_Alignment; }
-			set { m_Alignment = value; }
+			get { return m_alignment; }
+			set { m_alignment = value; }
 		}
 
 		public bool wordWrap
 		{
-			get { return m_WordWrap; }
-			set { m_WordWrap = value; }
+			get { return m_wordWrap; }
+			set { m_wordWrap = value; }
 		}
 
 		public Vector2 CalcSize(GUIContent content)
@@ -78,7 +78,7 @@ namespace UnityEngine
 
 		internal int FontSize
 		{
-			get { return m_Font == null ? 13 : m_Font.Size; }
+			get { return m_font == null ? 13 : m_font.Size; }
 		}
 
 		internal float LineHeight
@@ -113,7 +113,7 @@ namespace UnityEngine
 	public sealed class GUIContent
 	{
 		[SerializeField]
-		private string m_Text = string.Empty;
+		private string m_text = string.Empty;
 
 		public GUIContent()
 		{
@@ -121,20 +121,20 @@ namespace UnityEngine
 
 		internal GUIContent(string text)
 		{
-			m_Text = text ?? string.Empty;
+			m_text = text ?? string.Empty;
 		}
 
 		public string text
 		{
-			get { return m_Text; }
-			set { m_Text = value ?? string.Empty; }
+			get { return m_text; }
+			set { m_text = value ?? string.Empty; }
 		}
 	}
 
 	public sealed class GUISettings
 	{
-		private Color m_CursorColor = Color.white;
-		private Color m_SelectionColor = new Color(0.5f, 0.5f, 1.0f, 1.0f);
+		private Color m_cursorColor = Color.white;
+		private Color m_selectionColor = new Color(0.5f, 0.5f, 1.0f, 1.0f);
 
 		internal GUISettings()
 		{
@@ -142,24 +142,24 @@ namespace UnityEngine
 
 		public Color cursorColor
 		{
-			get { return m_CursorColor; }
-			set { m_CursorColor = value; }
+			get { return m_cursorColor; }
+			set { m_cursorColor = value; }
 		}
 
 		public Color selectionColor
 		{
-			get { return m_SelectionColor; }
-			set { m_SelectionColor = value; }
+			get { return m_selectionColor; }
+			set { m_selectionColor = value; }
 		}
 	}
 
 	public sealed class GUISkin : ScriptableObject
 	{
-		private GUISettings m_Settings = new GUISettings();
+		private GUISettings m_settings = new GUISettings();
 
 		public GUISettings settings
 		{
-			get { return m_Settings; }
+			get { return m_settings; }
 		}
 	}
 }

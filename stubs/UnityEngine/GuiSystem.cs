@@ -281,7 +281,7 @@ namespace UnityEngine
 			{
 				if (IsRepaint)
 				{
-					Engine.LogOnce("GUI: a null texture was passed to a DrawTexture call.");
+					Engine.WarnOnce("null texture passed to GUI.DrawTexture");
 				}
 				return;
 			}

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public static class Player
 	{
 		private static readonly List<Event> sm_events = new List<Event>();
-		private static readonly List<KeyCode> sm_keys = new List<KeyCode>();
 		private static readonly List<Action> sm_input = new List<Action>();
 		private static bool? sm_focus;
 
@@ -172,7 +171,6 @@ namespace UnityEngine
 		{
 			sm_input.Clear();
 			sm_events.Clear();
-			sm_keys.Clear();
 			sm_focus = null;
 			Engine.Reset();
 		}

@@ -14,7 +14,7 @@ namespace UnityEngine
 	public sealed class Resources
 	{
 		private static readonly string[] sm_extensions = { ".json", ".png", ".jpg", ".jpeg", ".xml", ".txt", ".bytes", ".ttf", ".otf", ".wav", ".ogg", ".mp3" };
-		private static readonly Dictionary<string, Object> sm_cache = new Dictionary<string, Object>(StringComparer.Ordinal);
+		private static readonly Dictionary<string, Object> sm_cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
 		private Resources()
 		{
@@ -92,6 +92,7 @@ namespace UnityEngine
 			get { return new List<Object>(sm_cache.Values); }
 		}
 
+		// Resources paths are not case-sensitive in Unity: an exact match first, then one ignoring case.
 		private static string FindFile(string key)
 		{
 			string basePath = Path.Combine(Application.dataPath, "Resources", key);
@@ -101,6 +102,37 @@ namespace UnityEngine
 				if (File.Exists(candidate))
 				{
 					return candidate;
+				}
+			}
+			string directory = Path.Combine(Application.dataPath, "Resources");
+			string[] parts = key.Split('/');
+			for (int i = 0; i < parts.Length - 1; i++)
+			{
+				directory = FindEntry(Directory.Exists(directory) ? Directory.GetDirectories(directory) : new string[0], parts[i]);
+				if (directory == null)
+				{
+					return null;
+				}
+			}
+			string[] files = Directory.GetFiles(directory);
+			foreach (string ext in sm_extensions)
+			{
+				string found = FindEntry(files, parts[parts.Length - 1] + ext);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
+		private static string FindEntry(string[] entries, string name)
+		{
+			foreach (string entry in entries)
+			{
+				if (string.Equals(Path.GetFileName(entry), name, StringComparison.OrdinalIgnoreCase))
+				{
+					return entry;
 				}
 			}
 			return null;

@@ -570,7 +570,14 @@ namespace UnityEngine
 				}
 				object current = field.GetValue(target);
 				object value = Convert(property.Value, field.FieldType, current, ctx, type.Name + "." + field.Name);
-				field.SetValue(target, value);
+				try
+				{
+					field.SetValue(target, value);
+				}
+				catch (ArgumentException e)
+				{
+					Warn(ctx.m_source + ": " + type.Name + "." + field.Name + ": " + e.Message);
+				}
 			}
 		}
 
