@@ -112,7 +112,7 @@ public class CreatePlayer : FrontendPanel
 		Event current = Event.current;
 		if (current.type == EventType.KeyDown && (current.keyCode == KeyCode.Return || Input.GetKeyDown(KeyCode.KeypadEnter)))
 		{
-			m_enterPressed = true;
+			m_enterPressed = m_choosed;
 		}
 		else
 		{
