@@ -3,7 +3,8 @@
 //   wait N            run N frames (1/30 s each)
 //   click X Y         press the left button at X,Y (pixels, origin top-left) for a frame, then release
 //   drag X1 Y1 X2 Y2  press at the first point, move to the second over a few frames with the button held, release
-//   key NAME          press and release a KeyCode (Return, Escape, ...)
+//   key NAME          press and release a KeyCode (Return, Escape, ...); keys held together are joined by "+", modifiers
+//                     first: "key Alt+Return" is the player's full-screen switch (Alt stands for LeftAlt)
 //   type TEXT         type the characters
 //   screen            print what the last frame drew: x y w h and the text, or the texture's name, one line each
 //   quit
@@ -90,12 +91,24 @@ public static class Program
 			}
 			case "key":
 			{
-				KeyCode key;
-				if (args.Length != 1 || !Enum.TryParse(args[0], true, out key) || !Enum.IsDefined(typeof(KeyCode), key))
+				string[] names = args.Length == 1 ? args[0].Split('+') : new string[0];
+				KeyCode[] keys = new KeyCode[names.Length];
+				for (int i = 0; i < names.Length; i++)
+				{
+					if (names[i].Equals("Alt", StringComparison.OrdinalIgnoreCase))
+					{
+						keys[i] = KeyCode.LeftAlt;
+					}
+					else if (!Enum.TryParse(names[i], true, out keys[i]) || !Enum.IsDefined(typeof(KeyCode), keys[i]))
+					{
+						return false;
+					}
+				}
+				if (keys.Length == 0)
 				{
 					return false;
 				}
-				Player.Key(key);
+				Player.Key(keys);
 				Player.Frame();
 				return true;
 			}

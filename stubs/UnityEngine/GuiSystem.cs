@@ -255,6 +255,15 @@ namespace UnityEngine
 			{
 				return;
 			}
+			if (sm_groups.Count > 0)
+			{
+				// Only the part inside the group's clip is painted.
+				Rect clip = sm_groups[sm_groups.Count - 1].m_clip;
+				Vector2 offset = GroupOffset;
+				float x0 = Math.Max(rect.x + offset.x, clip.x);
+				float y0 = Math.Max(rect.y + offset.y, clip.y);
+				rect = new Rect(x0 - offset.x, y0 - offset.y, Math.Min(rect.xMax + offset.x, clip.xMax) - x0, Math.Min(rect.yMax + offset.y, clip.yMax) - y0);
+			}
 			DrawCall call = new DrawCall();
 			call.m_rect = ToScreen(rect);
 			call.m_text = text;

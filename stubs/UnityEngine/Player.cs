@@ -104,10 +104,21 @@ namespace UnityEngine
 			});
 		}
 
-		// Presses and releases a key during the next frame: Input.GetKeyDown and a KeyDown event.
-		public static void Key(KeyCode key)
+		// Presses and releases keys together during the next frame (modifiers first, e.g. LeftAlt, Return): Input.GetKeyDown
+		// and a KeyDown event each. Alt+Return is also the player's own full-screen switch: it flips Screen.fullScreen.
+		public static void Key(params KeyCode[] keys)
 		{
-			sm_input.Add(() => AddKey(key, CharacterOf(key)));
+			sm_input.Add(() =>
+			{
+				foreach (KeyCode key in keys)
+				{
+					AddKey(key, CharacterOf(key));
+				}
+				if (Array.IndexOf(keys, KeyCode.Return) >= 0 && (Array.IndexOf(keys, KeyCode.LeftAlt) >= 0 || Array.IndexOf(keys, KeyCode.RightAlt) >= 0))
+				{
+					Screen.fullScreen = !Screen.fullScreen;
+				}
+			});
 		}
 
 		// Types characters during the next frame: one KeyDown event per character.
