@@ -39,6 +39,12 @@ public static class Program
 				Console.Error.WriteLine("unknown or malformed command: " + line);
 			}
 		}
+		// Closing the player's window quits the game as Application.Quit does (OnApplicationQuit, OnDestroy).
+		if (!Player.IsQuit)
+		{
+			Application.Quit();
+			Player.Frame();
+		}
 		return 0;
 	}
 
