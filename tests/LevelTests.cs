@@ -7,7 +7,7 @@ using Xunit;
 // (place 2, 960,351), who leaves coins at 960,570. The second customer orders a drink and is left to wait out.
 public class LevelTests : GameTest
 {
-	private static void BootWithPlayer(bool relaxed = false)
+	internal static void BootWithPlayer(bool relaxed = false)
 	{
 		Boot();
 		Profile profile = SingletonGameObject<Profile>.Instance();
@@ -26,7 +26,7 @@ public class LevelTests : GameTest
 		Player.Frames(90);
 	}
 
-	private static void Drag(float x1, float y1, float x2, float y2)
+	internal static void Drag(float x1, float y1, float x2, float y2)
 	{
 		Player.MouseDown(x1, y1);
 		Player.Frame();
@@ -39,7 +39,7 @@ public class LevelTests : GameTest
 		Player.Frame();
 	}
 
-	private static void ServeFirstCustomer()
+	internal static void ServeFirstCustomer()
 	{
 		Click(272, 838);
 		Player.Frames(70);
