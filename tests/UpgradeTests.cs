@@ -100,9 +100,9 @@ public class UpgradeTests : GameTest
 		BootWith(0, 0, new[] { 1, 0, 0, 0, 1 });
 		Click(346, 376);
 		Player.Frames(90);
-		Assert.Contains("96 22 140 100 Items", ScreenText);
+		Assert.Contains("86 17 140 100 Items", ScreenText);
 		Assert.Contains("576 22 120 90 Items", ScreenText);
-		Assert.Contains("192 778 180 140 Items", ScreenText);
+		Assert.Contains("182 768 180 140 Items", ScreenText);
 		LevelTests.ServeFirstCustomer();
 		Click(960, 570);
 		Assert.Equal(12, ProgressManager.Instance().GetEarnings());

@@ -1,12 +1,14 @@
 using UnityEngine;
 
-// A rect in screen fractions (its size in 1920x1080 design pixels when sizeOriginal) and its pixel rect.
+// A rect given by its centre in screen fractions (its size in 1920x1080 design pixels when sizeOriginal),
+// and the same in pixels: resultPos is the centre, resultRect the rect around it.
 public class ScreenRect
 {
 	public Vector2 position;
 	public Vector2 size;
 	private bool m_sizeOriginal;
-	private Rect m_resultRect;
+	private Vector2 m_resultPos;
+	private Vector2 m_resultSize;
 
 	public ScreenRect()
 	{
@@ -17,7 +19,8 @@ public class ScreenRect
 		position = other.position;
 		size = other.size;
 		m_sizeOriginal = other.m_sizeOriginal;
-		m_resultRect = other.m_resultRect;
+		m_resultPos = other.m_resultPos;
+		m_resultSize = other.m_resultSize;
 	}
 
 	public ScreenRect(Rect rect)
@@ -35,19 +38,21 @@ public class ScreenRect
 
 	public Vector2 resultPos
 	{
-		get { return new Vector2(m_resultRect.x, m_resultRect.y); }
-		set { m_resultRect.x = value.x; m_resultRect.y = value.y; }
+		get { return m_resultPos; }
+		set { m_resultPos = value; }
 	}
 
 	public Rect resultRect
 	{
-		get { return m_resultRect; }
+		get { return new Rect(m_resultPos.x - m_resultSize.x / 2.0f, m_resultPos.y - m_resultSize.y / 2.0f, m_resultSize.x, m_resultSize.y); }
 	}
 
 	public void ConvertToScreen()
 	{
 		Vector2 fraction = m_sizeOriginal ? new Vector2(size.x / Util.GetDefaultRes().x, size.y / Util.GetDefaultRes().y) : size;
-		m_resultRect = Util.ConvertToScreen(position, fraction);
+		Rect rect = Util.ConvertToScreen(position, fraction);
+		m_resultPos = new Vector2(rect.x, rect.y);
+		m_resultSize = new Vector2(rect.width, rect.height);
 	}
 
 	public void SetPos(ScreenRect other)
