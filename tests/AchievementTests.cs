@@ -25,7 +25,7 @@ public class AchievementTests : GameTest
 	{
 		Click(1116, 848);
 		Player.Frames(20);
-		LevelTests.Drag(1394, 838, 230, 351);
+		Drag(1394, 838, 230, 351);
 	}
 
 	[Fact]
@@ -40,7 +40,7 @@ public class AchievementTests : GameTest
 		Player.Frames(60);
 		Click(1680, 972);
 		PlayLevel(326, 346, 376);
-		LevelTests.ServeFirstCustomer();
+		ServeFirstCustomer();
 		Assert.Contains("Serve your first customer", ScreenText);
 		Assert.Equal(1, Profile.Players().GetScoops());
 		Player.Frames(800);
@@ -60,10 +60,10 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void ServedClientsCountOnFromTheProfile()
 	{
-		LevelTests.BootWithPlayer();
+		BootWithPlayer();
 		Stats[Statistics.Key.st_clients_served] = 99;
 		PlayLevel(326, 346, 376);
-		LevelTests.ServeFirstCustomer();
+		ServeFirstCustomer();
 		Assert.Contains("Serve 100 customers", ScreenText);
 		Assert.True(Achievements[15].IsAchieved());
 	}
@@ -71,10 +71,10 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void FiftiethPizzaServed()
 	{
-		LevelTests.BootWithPlayer();
+		BootWithPlayer();
 		Stats[Statistics.Key.st_served_pizza] = 49;
 		PlayLevel(326, 346, 376);
-		LevelTests.ServeFirstCustomer();
+		ServeFirstCustomer();
 		Assert.Contains("Serve 50 pizzas", ScreenText);
 		Assert.True(Achievements[3].IsAchieved());
 	}
@@ -82,11 +82,11 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void ThirdLevelInARowWithEveryCustomerServed()
 	{
-		LevelTests.BootWithPlayer();
+		BootWithPlayer();
 		Stats[Statistics.Key.st_cur_max_all_client_served_chain] = 2;
 		Stats[Statistics.Key.st_max_all_clients_served_chain] = 2;
 		PlayLevel(326, 346, 376);
-		LevelTests.ServeFirstCustomer();
+		ServeFirstCustomer();
 		ServeSecondCustomer();
 		Assert.False(Achievements[1].IsAchieved());
 		Player.Frames(800);
@@ -98,10 +98,10 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void MoneyEarnedReachesTheGoalAtTheEndOfTheLevel()
 	{
-		LevelTests.BootWithPlayer();
+		BootWithPlayer();
 		Stats[Statistics.Key.st_money_earned] = 990;
 		PlayLevel(326, 346, 376);
-		LevelTests.ServeFirstCustomer();
+		ServeFirstCustomer();
 		Click(960, 570);
 		Assert.False(Achievements[8].IsAchieved());
 		Player.Frames(800);
@@ -112,7 +112,7 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void LastUpgradeOfALocationBought()
 	{
-		LevelTests.BootWithPlayer();
+		BootWithPlayer();
 		for (int i = 0; i < 8; i++)
 		{
 			UpgradesManager.Instance().SetGrade(0, i, i < 7 ? 3 : 2);
@@ -128,7 +128,7 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void LocationWithAStarOnEveryLevel()
 	{
-		LevelTests.BootWithPlayer();
+		BootWithPlayer();
 		for (int i = 0; i < 15; i++)
 		{
 			Profile.Progress().UnlockNextLevelWithStar();
@@ -142,7 +142,7 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void LastLevelCompletesTheGame()
 	{
-		LevelTests.BootWithPlayer(relaxed: true);
+		BootWithPlayer(relaxed: true);
 		Profile.Progress().UnlockLevels();
 		Profile.Progress().OnStartGame(60);
 		PlayLevel(1593, 1498, 672);

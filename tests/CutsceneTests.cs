@@ -11,18 +11,13 @@ public class CutsceneTests : GameTest
 	// level be played out with no input.
 	private static void BootWithProgress(int levels, int miniGames, bool relaxed = false)
 	{
-		Boot();
-		Profile profile = SingletonGameObject<Profile>.Instance();
-		profile.Players().SetCurrentPlayer(0);
-		profile.CreatePlayer("Anna", 0, relaxed);
+		Profile profile = NewPlayer(relaxed);
 		for (int i = 0; i < levels; i++)
 		{
 			profile.Progress().UnlockNextLevelWithStar();
 		}
 		profile.ProfStatistics().GetStatistics()[Statistics.Key.st_minigames_played] = miniGames;
-		profile.Save();
-		Restart();
-		Boot();
+		SaveAndReboot();
 	}
 
 	[Fact]

@@ -7,17 +7,6 @@ using Xunit;
 
 public class FrontendTests : GameTest
 {
-	private static void BootWithPlayer()
-	{
-		Boot();
-		Profile profile = SingletonGameObject<Profile>.Instance();
-		profile.Players().SetCurrentPlayer(0);
-		profile.CreatePlayer("Anna", 0, false);
-		profile.Save();
-		Restart();
-		Boot();
-	}
-
 	[Fact]
 	public void OptionsBarsCombosAndModeAreKeptAfterARestart()
 	{

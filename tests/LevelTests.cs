@@ -7,44 +7,12 @@ using Xunit;
 // (place 2, 960,351), who leaves coins at 960,570. The second customer orders a drink and is left to wait out.
 public class LevelTests : GameTest
 {
-	internal static void BootWithPlayer(bool relaxed = false)
-	{
-		Boot();
-		Profile profile = SingletonGameObject<Profile>.Instance();
-		profile.Players().SetCurrentPlayer(0);
-		profile.CreatePlayer("Anna", 0, relaxed);
-		profile.Save();
-		Restart();
-		Boot();
-	}
-
 	private static void StartLevelOne(bool relaxed = false)
 	{
 		BootWithPlayer(relaxed);
 		Click(960, 367);
 		Click(346, 376);
 		Player.Frames(90);
-	}
-
-	internal static void Drag(float x1, float y1, float x2, float y2)
-	{
-		Player.MouseDown(x1, y1);
-		Player.Frame();
-		for (int i = 1; i <= 5; i++)
-		{
-			Player.MouseMove(x1 + (x2 - x1) * i / 5, y1 + (y2 - y1) * i / 5);
-			Player.Frame();
-		}
-		Player.MouseUp(x2, y2);
-		Player.Frame();
-	}
-
-	internal static void ServeFirstCustomer()
-	{
-		Click(272, 838);
-		Player.Frames(70);
-		Drag(646, 806, 960, 351);
-		Player.Frames(30);
 	}
 
 	[Fact]

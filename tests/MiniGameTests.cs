@@ -10,17 +10,12 @@ public class MiniGameTests : GameTest
 {
 	private static void BootWithLevelsDone(int levels, bool relaxed = false)
 	{
-		Boot();
-		Profile profile = SingletonGameObject<Profile>.Instance();
-		profile.Players().SetCurrentPlayer(0);
-		profile.CreatePlayer("Anna", 0, relaxed);
+		Profile profile = NewPlayer(relaxed);
 		for (int i = 0; i < levels; i++)
 		{
 			profile.Progress().UnlockNextLevelWithStar();
 		}
-		profile.Save();
-		Restart();
-		Boot();
+		SaveAndReboot();
 	}
 
 	// Play, then the play menu's Mini game button (the location's 15 levels done: it is selected).

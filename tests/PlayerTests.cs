@@ -108,15 +108,10 @@ public class PlayerTests : GameTest
 	// Anna (avatar 1, $0) in slot 1 and Bob (avatar 2, $25, current) in slot 2, saved, then a new start.
 	private static void BootWithAnnaAndBob()
 	{
-		Boot();
-		Profile profile = SingletonGameObject<Profile>.Instance();
-		profile.Players().SetCurrentPlayer(0);
-		profile.CreatePlayer("Anna", 0, false);
+		Profile profile = NewPlayer();
 		profile.Players().SetCurrentPlayer(1);
 		profile.CreatePlayer("Bob", 1, false);
 		profile.Players().AddMoney(25);
-		profile.Save();
-		Restart();
-		Boot();
+		SaveAndReboot();
 	}
 }

@@ -17,7 +17,7 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void FirstLevelTutorialGoesOnWithItsEventsAndIsShownOnce()
 	{
-		LevelTests.BootWithPlayer();
+		BootWithPlayer();
 		PlayLevelOne();
 		Assert.Contains("Click the dough", ScreenText);
 		Click(1116, 848);
@@ -27,7 +27,7 @@ public class TutorialTests : GameTest
 		Assert.DoesNotContain("Click the dough", ScreenText);
 		Player.Frames(70);
 		Assert.Contains("Drag it to the customer.", ScreenText);
-		LevelTests.Drag(646, 806, 960, 351);
+		Drag(646, 806, 960, 351);
 		Player.Frames(30);
 		Assert.Contains("Click the coins", ScreenText);
 		Click(960, 570);
@@ -46,7 +46,7 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void UnfinishedTutorialFailsWithTheLevelAndComesBackOnRetry()
 	{
-		LevelTests.BootWithPlayer();
+		BootWithPlayer();
 		PlayLevelOne();
 		Player.Frames(800);
 		Assert.Contains("Level 1 failed", ScreenText);
@@ -62,7 +62,7 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void UpgradeScreenTutorialLetsOnlyABuyThrough()
 	{
-		LevelTests.BootWithPlayer();
+		BootWithPlayer();
 		SingletonGameObject<Profile>.Instance().Players().SetMoney(100);
 		Click(960, 367);
 		Click(960, 972);

@@ -15,9 +15,7 @@ public class UpgradeTests : GameTest
 	// the profile's own calls.
 	private static void BootWith(int money, int ladles, int[] grades = null, bool kitchen = false)
 	{
-		Boot();
-		Profile.Players().SetCurrentPlayer(0);
-		Profile.CreatePlayer("Anna", 0, false);
+		NewPlayer();
 		Profile.Players().SetMoney(money);
 		Profile.Players().SetScoops(ladles);
 		for (int j = 0; grades != null && j < grades.Length; j++)
@@ -27,9 +25,7 @@ public class UpgradeTests : GameTest
 		for (int i = 0; i < TutorialManager.Instance().GetMessageCount(); i++)
 			Profile.Tutorial().CompliteTutorialItem(i);
 		Profile.Upgrades().Save();
-		Profile.Save();
-		Restart();
-		Boot();
+		SaveAndReboot();
 		Click(960, 367);
 	}
 
@@ -103,7 +99,7 @@ public class UpgradeTests : GameTest
 		Assert.Contains("86 17 140 100 Items", ScreenText);
 		Assert.Contains("576 22 120 90 Items", ScreenText);
 		Assert.Contains("182 768 180 140 Items", ScreenText);
-		LevelTests.ServeFirstCustomer();
+		ServeFirstCustomer();
 		Click(960, 570);
 		Assert.Equal(12, ProgressManager.Instance().GetEarnings());
 		Assert.Empty(Player.Exceptions);
@@ -116,7 +112,7 @@ public class UpgradeTests : GameTest
 		Click(346, 376);
 		Player.Frames(90);
 		Assert.False(Singleton<KitchenManager>.Instance().TereAreEmtyHoldersWithId("h11"));
-		LevelTests.ServeFirstCustomer();
+		ServeFirstCustomer();
 		Player.Frames(40);
 		ProgressManager progress = ProgressManager.Instance();
 		Assert.Equal(10, progress.GetEarnings());
