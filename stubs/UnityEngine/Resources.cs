@@ -207,16 +207,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Type[] types;
-				try
-				{
-					types = assembly.GetTypes();
-				}
-				catch (ReflectionTypeLoadException e)
-				{
-					types = e.Types;
-				}
-				foreach (Type declared in types)
+				foreach (Type declared in Serialization.TypesOf(assembly))
 				{
 					// Closed generic bases (Singleton<T>) keep their statics apart from the open definition.
 					for (Type type = declared; type != null && type != typeof(object); type = type.BaseType)

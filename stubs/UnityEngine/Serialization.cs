@@ -160,6 +160,19 @@ namespace UnityEngine
 			return true;
 		}
 
+		// The types of an assembly, those that load when some of them do not.
+		internal static Type[] TypesOf(Assembly assembly)
+		{
+			try
+			{
+				return assembly.GetTypes();
+			}
+			catch (ReflectionTypeLoadException e)
+			{
+				return e.Types;
+			}
+		}
+
 		internal static bool IsProjectAssembly(Assembly assembly)
 		{
 			if (assembly.IsDynamic || assembly == typeof(Object).Assembly)
@@ -227,16 +240,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Type[] types;
-				try
-				{
-					types = assembly.GetTypes();
-				}
-				catch (ReflectionTypeLoadException e)
-				{
-					types = e.Types;
-				}
-				foreach (Type t in types)
+				foreach (Type t in TypesOf(assembly))
 				{
 					if (t == null || t.Name != name)
 					{
