@@ -5,7 +5,8 @@ using UnityEngine;
 using Xunit;
 
 // Achievements are checked in AchievementManager's order (the save index): 0 all stars, 1 serve all clients (3 levels
-// in a row), 3 pizzas (50), 8 coins (1000), 11 upgrades (24 grades), 14/15 clients (1, 100), 18/19 game (with stars).
+// in a row), 3 pizzas (50), 5 pancakes (50), 7 big plates (50), 8 coins (1000), 11 upgrades (24 grades), 14/15 clients
+// (1, 100), 18/19 game (with stars).
 // Long play is stood in for by the profile's own statistics/progress; the check runs on the game's own path.
 public class AchievementTests : GameTest
 {
@@ -77,6 +78,34 @@ public class AchievementTests : GameTest
 		ServeFirstCustomer();
 		Assert.Contains("Serve 50 pizzas", ScreenText);
 		Assert.True(Achievements[3].IsAchieved());
+	}
+
+	// USA's first order is pancakes, France's big plates; a location's intro is skipped before its first level.
+	[Fact]
+	public void FiftiethPancakesInTheUsaAndBigPlatesInFrance()
+	{
+		Profile profile = NewPlayer();
+		for (int i = 0; i < 60; i++)
+		{
+			profile.Progress().UnlockNextLevelWithStar();
+		}
+		SaveAndReboot();
+		Stats[Statistics.Key.st_served_pancakes] = 49;
+		PlayLevel(960, 346, 376);
+		ServeFirstCustomer();
+		Assert.Contains("Serve 50 pancakes", ScreenText);
+		Assert.True(Achievements[5].IsAchieved());
+		Assert.False(Achievements[7].IsAchieved());
+
+		Restart();
+		Boot();
+		Stats[Statistics.Key.st_served_big_plate] = 49;
+		PlayLevel(1593, 346, 376);
+		Click(1680, 972);
+		Player.Frames(90);
+		ServeFirstCustomer();
+		Assert.Contains("Serve 50 big plates", ScreenText);
+		Assert.True(Achievements[7].IsAchieved());
 	}
 
 	[Fact]
