@@ -80,7 +80,7 @@ public class AchievementTests : GameTest
 		Assert.True(Achievements[3].IsAchieved());
 	}
 
-	// USA's first order is pancakes, France's big plates; a location's intro is skipped before its first level.
+	// USA's first order is pancakes, France's big plates; France, not played yet, shows its intro first and it is skipped.
 	[Fact]
 	public void FiftiethPancakesInTheUsaAndBigPlatesInFrance()
 	{
