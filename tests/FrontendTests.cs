@@ -114,6 +114,19 @@ public class FrontendTests : GameTest
 	}
 
 	[Fact]
+	public void TapOnTheAchievementsListAfterADragLeavesItWhereItIs()
+	{
+		BootWithPlayer();
+		Click(960, 475);
+		Drag(700, 700, 700, 600);
+		Player.Frames(60);
+		string shown = ScreenText;
+		Click(700, 600);
+		Player.Frames(60);
+		Assert.Equal(shown, ScreenText);
+	}
+
+	[Fact]
 	public void ExitEndsTheRunWithTheProfileSaved()
 	{
 		BootWithPlayer();

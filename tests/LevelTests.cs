@@ -56,7 +56,15 @@ public class LevelTests : GameTest
 		ServeFirstCustomer();
 		Click(960, 570);
 		int profit = ProgressManager.Instance().GetProfit();
-		Player.Frames(800);
+		string seen = string.Empty;
+		for (int i = 0; i < 800; i++)
+		{
+			Player.Frame();
+			seen += ScreenText;
+		}
+		// The star goal's fireworks: the second one starts 0.3 s after the first.
+		Assert.Contains("576 324 0 0 Effects", seen);
+		Assert.Contains("1152 432 0 0 Effects", seen);
 		Assert.Contains("Level 1 complete!", ScreenText);
 		Assert.Contains("x 1", ScreenText);
 		Assert.Contains("$ " + profit, ScreenText);
@@ -74,6 +82,24 @@ public class LevelTests : GameTest
 		Boot();
 		Assert.Contains("$ " + profit, ScreenText);
 		Assert.Equal(1, SingletonGameObject<Profile>.Instance().Progress().GetCurrentLevel());
+	}
+
+	// Served after her tip time, the first customer pays $10: the goal, not the star.
+	[Fact]
+	public void ReplayThatOnlyReachesTheGoalKeepsTheLevelsStar()
+	{
+		NewPlayer().Progress().UnlockNextLevelWithStar();
+		SaveAndReboot();
+		Click(960, 367);
+		Click(346, 376);
+		Player.Frames(390);
+		ServeFirstCustomer();
+		Click(960, 570);
+		Assert.Equal(10, ProgressManager.Instance().GetProfit());
+		Player.Frames(800);
+		Assert.Contains("Level 1 complete!", ScreenText);
+		Assert.True(SingletonGameObject<Profile>.Instance().Progress().IsComplitedWithStar(0));
+		Assert.Empty(Player.Exceptions);
 	}
 
 	[Fact]

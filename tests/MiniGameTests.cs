@@ -1,6 +1,7 @@
 namespace HappyChef2.Tests;
 
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -82,6 +83,25 @@ public class MiniGameTests : GameTest
 		Assert.Contains("$ 10", ScreenText);
 		Assert.Equal(10, SingletonGameObject<Profile>.Instance().Players().GetMoney());
 		Assert.Empty(Player.Exceptions);
+	}
+
+	// Italy's mini-game clock: the hour hand turns as far in its first second as in the next one.
+	[Fact]
+	public void ClockStartsFromZeroWhenTheMiniGameLoads()
+	{
+		BootWithLevelsDone(15);
+		Click(960, 367);
+		Click(1536, 864);
+		Player.Frames(30);
+		float first = HourAngle();
+		Player.Frames(30);
+		Assert.InRange(first, 0, 2 * (HourAngle() - first));
+	}
+
+	private static float HourAngle()
+	{
+		MiniGameHud hud = HudManager.Instance().GetMiniGameHud();
+		return (float)typeof(MiniGameHud).GetField("m_hourAngle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(hud);
 	}
 
 	[Fact]

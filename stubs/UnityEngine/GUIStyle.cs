@@ -35,6 +35,15 @@ namespace UnityEngine
 		{
 		}
 
+		// A copy with its own state: changing one does not change the other.
+		public GUIStyle(GUIStyle other)
+		{
+			m_normal.textColor = other.m_normal.textColor;
+			m_font = other.m_font;
+			m_alignment = other.m_alignment;
+			m_wordWrap = other.m_wordWrap;
+		}
+
 		public static GUIStyle none
 		{
 			get

@@ -285,7 +285,7 @@ public class HudManager : SingletonGameObject<HudManager>
             float delta = Time.realtimeSinceStartup - this.m_prevTime;
             if (delta > 0.1f)
             {
-                this.m_prevTime = 0f;
+                delta = 0.1f;
             }
             this.m_prevTime = Time.realtimeSinceStartup;
             if (MainManager.Instance().IsMiniGame())

@@ -62,11 +62,17 @@ public class MiniGameManager : Singleton<MiniGameManager> {
 	{
 		foreach(var itr in m_itemsStatic)
 		{
-			itr.DeInit();
+			if(itr != null)
+			{
+				itr.DeInit();
+			}
 		}
 		foreach(var itr in m_itemsRotating)
 		{
-			itr.DeInit();
+			if(itr != null)
+			{
+				itr.DeInit();
+			}
 		}
 		m_timer = 0.0f;
 	}

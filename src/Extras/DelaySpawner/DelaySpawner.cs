@@ -135,12 +135,12 @@ public class DelaySpawner : Spawner
 
 		m_needShowEffect = false;
 
-		if(m_timer>0)
+		if(!m_active)
 		{
 			m_needShowEffect = true;
 
 			m_timer-=delta;
-			if(m_timer<0)
+			if(m_timer<=0)
 			{
 				if(!m_spawnOnClick)
 				{

@@ -97,6 +97,7 @@ public class Cutscene : MonoBehaviour
 
     public  void    ReCalcCentralPoint()
     {
+        m_centralPoint = new Vector2(Screen.width / 2.0f, Screen.height / 2.0f);
         m_background.RecalcRect();
         m_players[m_curPlayer].RecalcRect();
         m_textBackground.RecalcRect();
@@ -121,7 +122,7 @@ public class Cutscene : MonoBehaviour
             else if(Input.GetMouseButtonDown(0))
             {
                 int ind = Mathf.FloorToInt(m_curTextTime / m_textDuration);
-                string tmp = m_text[ind];
+                string tmp = ind < m_text.Length ? m_text[ind] : null;
                 if(tmp == null)
                     m_typeAll = true;
                 else

@@ -209,7 +209,7 @@ public class Label
 		label.m_alignment		= m_alignment;
 		label.m_rect			= m_rect;
 		label.m_backRect		= m_backRect;
-		label.m_style			= m_style;
+		label.m_style			= new GUIStyle(m_style);
 		
 		return label;
 	}

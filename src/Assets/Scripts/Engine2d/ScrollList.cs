@@ -196,6 +196,7 @@ public class ScrollList
 				m_isDown 		= false;
 				m_isSliding 	= false;
 				m_needScroll	= false;
+				m_sign			= 0;
 			}
 		}
 		else
@@ -266,7 +267,7 @@ public class ScrollList
 		
 		var imageR	= m_scrollImage.GetRect();
 
-		if(!m_horizontal)
+		if(!m_horizontal && m_rects.Count > m_itemsCount)
 		{
 			imageR.y = m_scrollStaticImage.GetRect().y + ((m_scrollStaticImage.GetRect().height - imageR.height) * m_curSlidePos) / ((m_rects.Count - m_itemsCount) * m_rects[0].height);     
 		}

@@ -132,7 +132,7 @@ public class LevelProgress : IStorable
 		{
 			this.m_progress[level] = 4;
 		}
-		else if (Singleton<ProgressManager>.Instance().IsGoalAchieved())
+		else if (Singleton<ProgressManager>.Instance().IsGoalAchieved() && this.m_progress[level] < 4)
 		{
 			this.m_progress[level] = 3;
 		}

@@ -116,7 +116,7 @@ public class CustomerIndicator {
 			for (int i = 1; i < orders.Length; i++) {
 				oldWidth += orders[i].GetObject().GetBase().GetImage().GetRect().width * orders[i].GetObject().GetHudScale();
 			}
-			if (oldWidth + m_offset * cloudPos.width * (orders.Length - 1) > maxWidth) {
+			if (orders.Length > 1 && oldWidth + m_offset * cloudPos.width * (orders.Length - 1) > maxWidth) {
 				// если размер всех коктейлей + промежутки между ними больше максимального, то уменьшаем
 				// промежутки между коктейлями
 				offsetStep = -(oldWidth - maxWidth) / (orders.Length - 1);

@@ -68,8 +68,10 @@ public class Firework {
 			m_currentTime += delta;
 			m_active = false;
 			for (int i = 0; i < m_animations.Count; i++) {
-				if (m_startTime[i] < m_currentTime && m_animations[i].IsPlaying()) {
-					m_animations[i].Tick(delta);
+				if (m_animations[i].IsPlaying()) {
+					if (m_startTime[i] < m_currentTime) {
+						m_animations[i].Tick(delta);
+					}
 					m_active = true;
 				}
 			}

@@ -1,6 +1,7 @@
 using System.Xml;
 using System.IO;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public static class XmlHelper
@@ -56,7 +57,7 @@ public static class XmlHelper
         string txt = GetStringParam(parentNode, paramName);
 
         float result;
-        bool ok = float.TryParse(txt, out result);
+        bool ok = float.TryParse(txt, NumberStyles.Float, CultureInfo.InvariantCulture, out result);
         return result;
     }
 
