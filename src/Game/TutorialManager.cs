@@ -89,6 +89,7 @@ public class TutorialManager : SingletonGameObject<TutorialManager>
   {
     DeInit();
     Load();
+    ResolutionHelper.OnResolutionChanged += ResetPosition;
     m_currentTutorial = null;
   }
 

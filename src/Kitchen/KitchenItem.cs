@@ -198,6 +198,7 @@ public class KitchenItem
 	public void SetActive()
 	{
 		m_activeItem_dummy_do_not_use_it = new ActiveItem(this,m_screenRect);
+		m_active = true;
 	}
 
 	public virtual string GetId()

@@ -134,7 +134,7 @@ public class DynamicButton : ButtonWithText
 	{
 		m_forwardTime=f;
 		m_backTime=b;
-		
+		m_maxScale=scale;
 	}
 	public void SetType(bool pressed)
 	{

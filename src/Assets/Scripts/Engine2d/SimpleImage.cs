@@ -217,7 +217,7 @@ public class SimpleImage
 	
 	public void SetFrame(Vector2 frame)
 	{
-		m_ScreenRect.Set(m_position.x  * frame.x ,m_position.y * frame.y, m_size.x * frame.x, m_size.y * frame.x);
+		m_ScreenRect.Set(m_position.x  * frame.x ,m_position.y * frame.y, m_size.x * frame.x, m_size.y * frame.y);
 	}
 	
 	public bool HasImage()

@@ -49,6 +49,13 @@ public class StrokedFont
 	
 	public void DeInit()
 	{
+		foreach(var digit in m_digits)
+		{
+			if(digit != null)
+			{
+				digit.DeInit();
+			}
+		}
 		m_digits = null;
 	}
 	
@@ -142,6 +149,7 @@ public class StrokedFont
 				
 					default:
 					{
+						m_array[i] = -1;
 						break;
 					}
 				}
@@ -177,7 +185,10 @@ public class StrokedFont
 					(m_currentRect.width + m_digitOffset * Screen.width) * i;
 				m_currentRect.y = m_rect.y + m_offset.y;
 
-				m_digits[m_array[i]].Draw(m_currentRect);
+				if(m_array[i] >= 0)
+				{
+					m_digits[m_array[i]].Draw(m_currentRect);
+				}
 			}
 		}
 		

@@ -112,7 +112,7 @@ public class MiniGameHud {
 			item.Tick(delta);
 			m_items[i] = item;
 			if (item.GetLifeTime() <= 0.0f) {
-				m_items.Remove(item);
+				m_items.RemoveAt(i--);
 			}
 		}
 		m_feedbackAnimation.Tick(delta);

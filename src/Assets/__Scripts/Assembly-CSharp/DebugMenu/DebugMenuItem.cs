@@ -14,7 +14,7 @@ public class DebugMenuItem
 
     public virtual void Draw(float height)
     {
-        if (GUILayout.Button(m_name, GUILayout.Height(70)))
+        if (GUILayout.Button(m_name, GUILayout.Height(height)))
         {
             OnAction();
         }

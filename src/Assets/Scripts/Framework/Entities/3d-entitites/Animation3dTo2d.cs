@@ -182,7 +182,7 @@ public class Animation3dTo2d : MonoBehaviour
 		float delta = Time.realtimeSinceStartup - m_prevTime;
         if (delta > 0.1f)
         {
-            m_prevTime = 0;
+            delta = 0.1f;
         }
         m_prevTime = Time.realtimeSinceStartup;        
 		m_firework.Tick(delta);
