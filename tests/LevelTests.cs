@@ -1,5 +1,6 @@
 namespace HappyChef2.Tests;
 
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -56,11 +57,11 @@ public class LevelTests : GameTest
 		ServeFirstCustomer();
 		Click(960, 570);
 		int profit = ProgressManager.Instance().GetProfit();
-		string seen = string.Empty;
+		HashSet<string> seen = new HashSet<string>();
 		for (int i = 0; i < 800; i++)
 		{
 			Player.Frame();
-			seen += ScreenText;
+			seen.UnionWith(Player.ScreenLines());
 		}
 		// The star goal's fireworks: the second one starts 0.3 s after the first.
 		Assert.Contains("576 324 0 0 Effects", seen);
