@@ -1,5 +1,3 @@
-using UI;
-
 public class ProfilePlayers : IStorable
 {
     private int      m_curPlayer = -1;

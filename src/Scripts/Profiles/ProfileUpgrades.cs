@@ -1,5 +1,3 @@
-using UI;
-
 public class ProfileUpgrades : IStorable
 {
     private int[,]  m_locationUpgrades = new int[5, 8];
