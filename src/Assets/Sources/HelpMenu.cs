@@ -48,17 +48,17 @@ public class HelpMenu : FrontendPanel
 		m_images = new List<Texture2D>(m_tipsCount);		
 		for(int i = 0; i < m_tipsCount;++i)
 		{
-			string str = Application.dataPath;
+			string imagePath = Application.dataPath;
 			string imageName = "help_screen_" + i;
-			str += "/StreamingAssets/HelpScreens/" + imageName;
+			imagePath += "/StreamingAssets/HelpScreens/" + imageName;
 			FileStream fileStream = null;
-			if(File.Exists(str + ".png"))
+			if(File.Exists(imagePath + ".png"))
 			{					
-				fileStream = File.OpenRead(str + ".png");				
+				fileStream = File.OpenRead(imagePath + ".png");				
 			}
 			else
 			{
-				Debug.LogError("IO: not found " + str + ".png");
+				Debug.LogError("IO: not found " + imagePath + ".png");
 				return;
 			}
 			byte[] buf = new byte[fileStream.Length];

@@ -83,10 +83,10 @@ public class MainMenu : FrontendPanel
 		m_coinsRect = Util.ConvertToScreen(m_coinsPosition, m_coinsSize);
 		m_coins = GameObject.Find("Coins").GetComponent<CoinsEffect>();
 
-		string str = Application.dataPath;
+		string imagePath = Application.dataPath;
 		string imageName = "Happy_chef_2_inscription_" + Singleton<TextHelper>.Instance().GetLanguage() + ".png";
-		str += "/StreamingAssets/Logos/" + imageName;
-		FileStream fileStream = File.OpenRead(str);
+		imagePath += "/StreamingAssets/Logos/" + imageName;
+		FileStream fileStream = File.OpenRead(imagePath);
 		byte[] buf = new byte[fileStream.Length];
 		fileStream.Read(buf,0,buf.Length);
 		Texture2D texture = new Texture2D(4,4);

@@ -90,11 +90,11 @@ public class AchievementMenu : FrontendPanel
 		List<Achievement> achievements = SingletonGameObject<AchievementManager>.Instance().GetAchievements();
 		for (int i = 0; i < achievements.Count; i++)
 		{
-			FrontendAchivement obj = (FrontendAchivement)m_scrollItems[i];
+			FrontendAchivement achievementItem = (FrontendAchivement)m_scrollItems[i];
 			int goal = achievements[i].GetGoal();
 			int current = achievements[i].GetCurrent();
-			obj.SetText(achievements[i].GetDesc(), current, goal);
-			obj.SetImage((!achievements[i].IsAchieved()) ? m_scoop : m_scoopAchieved);
+			achievementItem.SetText(achievements[i].GetDesc(), current, goal);
+			achievementItem.SetImage((!achievements[i].IsAchieved()) ? m_scoop : m_scoopAchieved);
 		}
 		m_backButton.SetState(active: false);
 	}

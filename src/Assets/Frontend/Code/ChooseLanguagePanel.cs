@@ -48,12 +48,12 @@ public class ChooseLanguagePanel : FrontendPanel
 		{
 			SimpleImage activeImage = m_langButtons[1].GetActiveImage();
 			SimpleImage normalImage = m_langButtons[1].GetNormalImage();
-			SimpleImage activeImage2 = m_langButtons[4].GetActiveImage();
-			SimpleImage normalImage2 = m_langButtons[4].GetNormalImage();
-			activeImage2.SetRect(activeImage.GetRect());
-			normalImage2.SetRect(normalImage.GetRect());
-			m_langButtons[4].SetActiveImage(activeImage2);
-			m_langButtons[4].SetNormalImage(normalImage2);
+			SimpleImage germanActiveImage = m_langButtons[4].GetActiveImage();
+			SimpleImage germanNormalImage = m_langButtons[4].GetNormalImage();
+			germanActiveImage.SetRect(activeImage.GetRect());
+			germanNormalImage.SetRect(normalImage.GetRect());
+			m_langButtons[4].SetActiveImage(germanActiveImage);
+			m_langButtons[4].SetNormalImage(germanNormalImage);
 			Rect rect = m_langButtons[1].GetRect();
 			m_langButtons[4].SetRect(rect);
 			m_langButtons[1].SetVisible(visible: false);

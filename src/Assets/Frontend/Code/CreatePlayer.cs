@@ -77,17 +77,17 @@ public class CreatePlayer : FrontendPanel
 	{
 		m_choosed = false;
 		m_avatarButtons.SetCurrentState(0);
-		int num = 1;
+		int playerNumber = 1;
 		string[] playerNames = SingletonGameObject<Profile>.Instance().Players().GetPlayerNames();
 		for (int j = 0; j < playerNames.Length; j++)
 		{
-			if (playerNames[j] == Util.Translate("lbl_player") + num)
+			if (playerNames[j] == Util.Translate("lbl_player") + playerNumber)
 			{
-				num++;
+				playerNumber++;
 				j = -1;
 			}
 		}
-		m_textArea.SetText(Util.Translate("lbl_player") + num);
+		m_textArea.SetText(Util.Translate("lbl_player") + playerNumber);
 		m_backButton.SetState(active: false);
 		m_okButton.SetState(active: false);
 		m_textArea.SetFirstTick();
@@ -146,16 +146,16 @@ public class CreatePlayer : FrontendPanel
 			m_enterPressed = false;
 			m_textArea.SetFirstTick();
 			string[] playerNames = SingletonGameObject<Profile>.Instance().Players().GetPlayerNames();
-			bool flag = false;
+			bool nameExists = false;
 			string[] array = playerNames;
 			foreach (string b in array)
 			{
 				if (b == m_textArea.GetText())
 				{
-					flag = true;
+					nameExists = true;
 				}
 			}
-			if (flag)
+			if (nameExists)
 			{
 				SingletonGameObject<SystemMessageManager>.Instance().ShowMessage(SystemMessageManager.Type.nameAlreadyExist);
 			}

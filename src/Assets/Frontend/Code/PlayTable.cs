@@ -68,10 +68,10 @@ public class PlayTable
 		}
 		else
 		{
-			Color color2 = GUI.color;
+			Color color = GUI.color;
 			GUI.color = new Color(m_inactiveBlackout, m_inactiveBlackout, m_inactiveBlackout, 1f);
 			m_button.Draw();
-			GUI.color = color2;
+			GUI.color = color;
 		}
 	}
 

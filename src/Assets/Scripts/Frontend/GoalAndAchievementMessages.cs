@@ -74,10 +74,10 @@ public class AchievementMessage : HudMessage
 		base.Init();
 		this.m_ladle.Init(SingletonGameObject<FrontendManager>.Instance().GetFrontendAtlas());
 		this.m_lableSize = this.m_label.CalcSize(this.m_content);
-		float num = this.m_lableSize.x + this.m_distance * (float)Screen.width + this.m_ladle.GetRect().width + 0.04f * (float)Screen.width;
+		float width = this.m_lableSize.x + this.m_distance * (float)Screen.width + this.m_ladle.GetRect().width + 0.04f * (float)Screen.width;
 		this.m_rect = this.m_background.GetRect();
-		this.m_rect.width = num;
-		this.m_rect.x = ((float)Screen.width - num) / 2f;
+		this.m_rect.width = width;
+		this.m_rect.x = ((float)Screen.width - width) / 2f;
 		this.m_background.SetRect(this.m_rect);
 		this.m_animation.Init(this.m_effectAtlas);
 	}

@@ -65,10 +65,10 @@ public class PlayMenu : FrontendPanel {
 			
 			if ((curLevel % Consts.CountButtonsInFrontend == 0) && curLevel != 0)
 			{
-				int b = SingletonGameObject<Profile>.Instance().ProfStatistics().GetStatistics()[Statistics.Key.st_minigames_played];
+				int minigamesPlayed = SingletonGameObject<Profile>.Instance().ProfStatistics().GetStatistics()[Statistics.Key.st_minigames_played];
 				int currentWorld = curLevel / Consts.CountButtonsInFrontend - 1;
-				b &= 1 << currentWorld;
-				if (b == 0)
+				minigamesPlayed &= 1 << currentWorld;
+				if (minigamesPlayed == 0)
 				{
 					m_curTable = currentWorld;
 					SingletonGameObject<MainManager>.Instance().SetCurrentLocation (currentWorld);

@@ -350,11 +350,11 @@ public class ResultMenu : FrontendPanel {
 					int curLocation = SingletonGameObject<MainManager>.Instance().GetCurrentLocation();
 					int curLevel = SingletonGameObject<Profile>.Instance().Progress().GetCurrentLevel(false);
 					SingletonGameObject<MainManager>.Instance().SetCurrentLevel(Consts.CountButtonsInFrontend);
-					int b = SingletonGameObject<Profile>.Instance().ProfStatistics().GetStatistics()[Statistics.Key.st_minigames_played];
-					b &= 1 << curLocation;
+					int minigamesPlayed = SingletonGameObject<Profile>.Instance().ProfStatistics().GetStatistics()[Statistics.Key.st_minigames_played];
+					minigamesPlayed &= 1 << curLocation;
 					if (curLevel == (curLocation + 1) * (Consts.CountButtonsInFrontend) || curLevel == 74)
 					{
-						if (b == 0)
+						if (minigamesPlayed == 0)
 						{
 							SingletonGameObject<MessageManager>.Instance().Clear();
 							return FrontendManager.Action.StartGame;

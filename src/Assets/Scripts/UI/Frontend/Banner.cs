@@ -44,11 +44,11 @@ public class Banner
         m_background.Init(frontendAtlas);
 
         m_textLabel1.Init();
-        string s1, s2;
-        Util.SplitLines(text, out s1, out s2);
-        m_textLabel1.SetText(s1);
+        string line1, line2;
+        Util.SplitLines(text, out line1, out line2);
+        m_textLabel1.SetText(line1);
         m_textLabel2.Init();
-        m_textLabel2.SetText(s2);
+        m_textLabel2.SetText(line2);
 
         Vector2 size = new Vector2(m_logoSize / Util.GetDefaultRes().x, m_logoSize / Util.GetDefaultRes().y);
         Vector2 pos = new Vector2((1.0f - size.x) / 2.0f, m_vertLogoPosition);
