@@ -109,9 +109,7 @@ public class HelpMenu : FrontendPanel
 			}
 			helpScreenItem.SetText(desc1, desc2, name1, name2);		
 
-			IScrollListItem scrollItem = helpScreenItem as IScrollListItem;
-
-			m_scrollItems.Add(scrollItem);		
+			m_scrollItems.Add(helpScreenItem);		
 		}
 		
 		m_backButton.SetState(false);

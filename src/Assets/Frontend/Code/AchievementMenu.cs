@@ -72,8 +72,7 @@ public class AchievementMenu : FrontendPanel
 		for (int i = 0; i < count; i++)
 		{
 			FrontendAchivement item = new FrontendAchivement(m_descLabel, m_progressLabel, m_barLine, m_barBackground);
-			IScrollListItem item2 = item;
-			m_scrollItems.Add(item2);
+			m_scrollItems.Add(item);
 		}
 		m_arrowDown.Init(atlas, frontendEffectSource);
 		m_arrowDown.SetType(pressed: true);

@@ -30,8 +30,7 @@ public class ChangePlayerMenu : FrontendPanel
 			m_deleteButtons[i].Init(atlas, frontendEffectSource);
 			m_rects[i] = Util.ConvertToScreen(new Vector2(m_avatarPositions[i].x, m_avatarPositions[i].y), new Vector2(m_avatarPositions[i].width, m_avatarPositions[i].height));
 		}
-		SimpleImage[] avatars = m_avatars;
-		foreach (SimpleImage simpleImage in avatars)
+		foreach (SimpleImage simpleImage in m_avatars)
 		{
 			simpleImage.Init(atlas);
 		}

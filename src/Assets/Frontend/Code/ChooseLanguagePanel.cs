@@ -31,8 +31,7 @@ public class ChooseLanguagePanel : FrontendPanel
 		m_flagAsset = (Resources.Load("Graphics/Frontend/Flag_xml") as TextAsset);
 		TextureAtlas atlas = new TextureAtlas(m_flagAsset, m_flagAtlas);
 		AudioSource frontendEffectSource = SingletonGameObject<FrontendManager>.Instance().GetFrontendEffectSource();
-		DynamicButton[] langButtons = m_langButtons;
-		foreach (DynamicButton dynamicButton in langButtons)
+		foreach (DynamicButton dynamicButton in m_langButtons)
 		{
 			dynamicButton.Init(atlas, frontendEffectSource);
 		}
@@ -75,8 +74,7 @@ public class ChooseLanguagePanel : FrontendPanel
 	{
 		base.Draw();
 		m_backButton.Draw();
-		DynamicButton[] langButtons = m_langButtons;
-		foreach (DynamicButton dynamicButton in langButtons)
+		foreach (DynamicButton dynamicButton in m_langButtons)
 		{
 			dynamicButton.Draw();
 		}

@@ -57,8 +57,7 @@ public class CreatePlayer : FrontendPanel
 		m_modeButtons.SetCurrentState(0);
 		m_backButton.Init(atlas, frontendEffectSource);
 		m_okButton.Init(atlas, frontendEffectSource);
-		SimpleImage[] avatarImages = m_avatarImages;
-		foreach (SimpleImage simpleImage in avatarImages)
+		foreach (SimpleImage simpleImage in m_avatarImages)
 		{
 			simpleImage.Init(atlas);
 		}
@@ -102,8 +101,7 @@ public class CreatePlayer : FrontendPanel
 		{
 			m_okButton.Draw();
 		}
-		SimpleImage[] avatarImages = m_avatarImages;
-		foreach (SimpleImage simpleImage in avatarImages)
+		foreach (SimpleImage simpleImage in m_avatarImages)
 		{
 			simpleImage.Draw();
 		}
@@ -147,10 +145,9 @@ public class CreatePlayer : FrontendPanel
 			m_textArea.SetFirstTick();
 			string[] playerNames = SingletonGameObject<Profile>.Instance().Players().GetPlayerNames();
 			bool nameExists = false;
-			string[] array = playerNames;
-			foreach (string b in array)
+			foreach (string playerName in playerNames)
 			{
-				if (b == m_textArea.GetText())
+				if (playerName == m_textArea.GetText())
 				{
 					nameExists = true;
 				}

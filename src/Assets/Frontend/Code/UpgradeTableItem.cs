@@ -33,8 +33,7 @@ public class UpgradeTableItem
 		rect.x = m_background2.GetPosition().x * frame.width;
 		rect.y = m_background2.GetPosition().y * frame.height;
 		m_background2.SetRect(rect);
-		SimpleImage[] stars = m_stars;
-		foreach (SimpleImage simpleImage in stars)
+		foreach (SimpleImage simpleImage in m_stars)
 		{
 			simpleImage.Init(atlas);
 			rect = simpleImage.GetRect();

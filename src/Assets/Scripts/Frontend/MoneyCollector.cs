@@ -54,8 +54,7 @@ public class MoneyCollector
 				int count = this.m_coinsToCollect.Count;
 				for (int i = 0; i < count; i++)
 				{
-					CoinsItem coinsItem = this.m_coinsToCollect[0];
-					coinsItem.Collect();
+					this.m_coinsToCollect[0].Collect();
 				}
 				this.m_coinsToCollect.Clear();
 				SingletonGameObject<MessageManager>.Instance().RemoveMessage();
