@@ -158,7 +158,7 @@ public class CreatePlayer : FrontendPanel
 			}
 			else
 			{
-				SingletonGameObject<Profile>.Instance().CreatePlayer(m_textArea.GetText(), m_avatarButtons.GetCurrentState(), (m_modeButtons.GetCurrentState() != 0) ? true : false);
+				SingletonGameObject<Profile>.Instance().CreatePlayer(m_textArea.GetText(), m_avatarButtons.GetCurrentState(), m_modeButtons.GetCurrentState() != 0);
 				SingletonGameObject<UpgradesManager>.Instance().Load();
 				Singleton<CutsceneManager>.Instance().PlayCutscene();
 				SingletonGameObject<FrontendManager>.Instance().SetFirstLounch(firstLounch: true);

@@ -38,9 +38,9 @@ public class Tooltip
 		m_text.Init();
 		m_background.Init(atlas);
 		Rect rect = m_text.GetRect();
-		rect.x -= 0.01f * (float)Screen.width;
-		rect.width += 0.02f * (float)Screen.width;
-		rect.height += 0.01f * (float)Screen.height;
+		rect.x -= 0.01f * Screen.width;
+		rect.width += 0.02f * Screen.width;
+		rect.height += 0.01f * Screen.height;
 		m_background.SetRect(rect);
 		m_activeArea.Init();
 	}

@@ -74,10 +74,10 @@ public class AchievementMessage : HudMessage
 		base.Init();
 		this.m_ladle.Init(SingletonGameObject<FrontendManager>.Instance().GetFrontendAtlas());
 		this.m_lableSize = this.m_label.CalcSize(this.m_content);
-		float width = this.m_lableSize.x + this.m_distance * (float)Screen.width + this.m_ladle.GetRect().width + 0.04f * (float)Screen.width;
+		float width = this.m_lableSize.x + this.m_distance * Screen.width + this.m_ladle.GetRect().width + 0.04f * Screen.width;
 		this.m_rect = this.m_background.GetRect();
 		this.m_rect.width = width;
-		this.m_rect.x = ((float)Screen.width - width) / 2f;
+		this.m_rect.x = (Screen.width - width) / 2f;
 		this.m_background.SetRect(this.m_rect);
 		this.m_animation.Init(this.m_effectAtlas);
 	}
@@ -88,10 +88,10 @@ public class AchievementMessage : HudMessage
 		this.m_rect.y -= this.m_offset;
 		this.m_background.Draw(this.m_rect);
 		this.m_rect = this.m_ladle.GetRect();
-		this.m_rect.x = this.m_background.GetRect().x + 0.02f * (float)Screen.width;
+		this.m_rect.x = this.m_background.GetRect().x + 0.02f * Screen.width;
 		this.m_rect.y -= this.m_offset;
 		this.m_ladle.Draw(this.m_rect);
-		float x = this.m_rect.x + this.m_rect.width + this.m_distance * (float)Screen.width;
+		float x = this.m_rect.x + this.m_rect.width + this.m_distance * Screen.width;
 		this.m_rect = this.m_label.GetRect();
 		this.m_rect.x = x;
 		this.m_rect.y -= this.m_offset;
