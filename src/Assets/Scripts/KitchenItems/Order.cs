@@ -68,7 +68,7 @@ public class Order
 	public void Draw(Vector2 centralPos)
 	{
 		Rect rect = this.m_orderObject.GetBase().GetImage().GetRect();
-		centralPos.y += this.m_orderObject.GetVerticalOffset() * (float)Screen.height;
+		centralPos.y += this.m_orderObject.GetVerticalOffset() * Screen.height;
 		rect.Set(centralPos.x - rect.width / 2f, centralPos.y - rect.height / 2f, rect.width, rect.height);
 		this.m_orderObject.GetBase().Draw(rect, this.m_orderObject.GetHudScale(), centralPos);
 		for (int i = 0; i < this.m_orderSettings.Count; i++)
