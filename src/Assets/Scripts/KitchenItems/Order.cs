@@ -43,8 +43,7 @@ public class Order
 			this.m_orderSettings = new List<Order.OrderSettings>();
 			for (int i = 0; i < this.m_orderObject.GetIngredients().Length; i++)
 			{
-				Order.OrderSettings item = new Order.OrderSettings(this.m_orderObject.GetIngredients()[i].name);
-				this.m_orderSettings.Add(item);
+				this.m_orderSettings.Add(new Order.OrderSettings(this.m_orderObject.GetIngredients()[i].name));
 			}
 		}
 		this.m_name = this.m_orderObject.name;
@@ -56,8 +55,7 @@ public class Order
 			{
 				if (this.m_orderSettings[j].m_active)
 				{
-					int num = 1 << j;
-					this.m_code |= num;
+					this.m_code |= 1 << j;
 					this.m_cost += this.m_orderObject.GetIngredients()[j].GetCost();
 				}
 			}
@@ -87,8 +85,7 @@ public class Order
 
 	public bool IsSatisfied()
 	{
-		bool satisfied = true;
-		return this.m_satisfied == satisfied;
+		return this.m_satisfied;
 	}
 
 	public OrderObject GetObject()

@@ -22,8 +22,7 @@ public class OrderObject : ScriptableObject
 		KitchenIngredientObject[] ingedients = this.m_ingedients;
 		for (int i = 0; i < ingedients.Length; i++)
 		{
-			KitchenIngredientObject kitchenIngredientObject = ingedients[i];
-			kitchenIngredientObject.Init(atlas);
+			ingedients[i].Init(atlas);
 		}
 	}
 
