@@ -40,9 +40,9 @@ public abstract class Achievement
 		return m_isAchieved;
 	}
 
-	public void SetAchieved(bool a)
+	public void SetAchieved(bool achieved)
 	{
-		m_isAchieved = a;
+		m_isAchieved = achieved;
 	}
 
 	protected void Achieve()

@@ -108,9 +108,9 @@ class LocationUpgrade
 		return m_icons[m_currentGrade];
 	}
 
-	public void SetCurrentGrade(int m_curUpgrade)
+	public void SetCurrentGrade(int grade)
 	{
-		m_currentGrade = m_curUpgrade;
+		m_currentGrade = grade;
 	}
 
 	public int GetCurrentGrade()
