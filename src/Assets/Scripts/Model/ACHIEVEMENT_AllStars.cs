@@ -14,13 +14,13 @@ public class AllStarsAchievements : Achievement
 		{
 			LevelProgress prog = Profile.Instance().Progress();
 			bool ach = true;
-			int l = MainManager.Instance().GetCurrentLocation();
+			int location = MainManager.Instance().GetCurrentLocation();
 
-			if(prog.IsLocationComplited(l))
+			if(prog.IsLocationComplited(location))
 			{
 				for (int i = 0; i < 15; ++i)
 				{
-					if (!prog.IsComplitedWithStar(l * 15 + i))
+					if (!prog.IsComplitedWithStar(location * 15 + i))
 					{
 						ach = false;
 						break;

@@ -309,16 +309,16 @@ public class Customer
 			
 			if (m_curStepProgress < cm.GetAmplitude() / 2.0f)
 			{
-				float v = cm.GetStepOffset();
+				float stepOffset = cm.GetStepOffset();
 				if (m_state == State.Coming)
 				{
 					if (Mathf.Abs(m_curOffset) < 0.2f * Screen.width)
 					{
-						v *= Mathf.Abs(m_curOffset) / (0.2f * Screen.width);
+						stepOffset *= Mathf.Abs(m_curOffset) / (0.2f * Screen.width);
 					}
 				}
 
-				m_curStepOffset = Mathf.SmoothDamp(m_curStepOffset, v, ref m_stepVelocity, 0.1f);
+				m_curStepOffset = Mathf.SmoothDamp(m_curStepOffset, stepOffset, ref m_stepVelocity, 0.1f);
 			}
 			else
 			{
@@ -362,11 +362,11 @@ public class Customer
 		ret.x = r.x + m_servedEffect.GetPos().x * Screen.width;
 		ret.y = r.y + m_servedEffect.GetPos().y * Screen.height;
 		m_servedEffect.SetRect(ret);
-		bool b = Random.Range(0, 2) == 1;
+		bool fromRight = Random.Range(0, 2) == 1;
 
 		m_number = number;
 		m_place = place;
-		if (!b)
+		if (!fromRight)
 		{
 			m_offset = -r.width - r.x;
 

@@ -35,12 +35,12 @@ public class LevelSettings : ScriptableObject
 	public void Init()
 	{
 		string path = "Levels/" + m_locationName + "/CommonSettings";
-		CommonSettings s = Resources.Load(path) as CommonSettings;
+		CommonSettings settings = Resources.Load(path) as CommonSettings;
 		
-		s.GetAtlas().Init();
+		settings.GetAtlas().Init();
 		foreach (Customer c in m_customers)
 		{
-			c.Init(null, s.GetAtlas(), 0.0f, 0.0f);
+			c.Init(null, settings.GetAtlas(), 0.0f, 0.0f);
 		}
 	}
 	

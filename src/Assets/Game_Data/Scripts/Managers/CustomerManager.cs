@@ -196,10 +196,10 @@ public class CustomerManager : SingletonGameObject<CustomerManager>
 						}
 					}
 					m_customersToDelete.Add(c);
-					int d = c.GetPlace();
-					if (d >= 0)
+					int place = c.GetPlace();
+					if (place >= 0)
 					{
-						m_customerPlaces[d].RemoveCustomer();
+						m_customerPlaces[place].RemoveCustomer();
 					}
 				}
 			}

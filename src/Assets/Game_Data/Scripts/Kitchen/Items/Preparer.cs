@@ -159,8 +159,8 @@ public class Preparer : Holder
 		{
 			GUI.depth = depth;
 			Rect resultrect = m_effectImage.GetRect();
-			float v = Util.ResolutionCoef();
-			resultrect.x = m_screenRect.resultRect.x + m_effectImage.GetPosition().x * Screen.width * v;
+			float resRatio = Util.ResolutionCoef();
+			resultrect.x = m_screenRect.resultRect.x + m_effectImage.GetPosition().x * Screen.width * resRatio;
 			resultrect.y = m_screenRect.resultRect.y + m_effectImage.GetPosition().y * Screen.height;
 			m_effectImage.Draw(resultrect);
 		}
