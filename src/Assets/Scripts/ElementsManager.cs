@@ -133,12 +133,12 @@ public class ElementsManager : Singleton<ElementsManager>
         if (Singleton<ProgressManager>.Instance().IsGameInProgress() && !MainManager.Instance().IsPause())
         {
             Vector2 screenPos = new Vector2(-200f, 0f);
-            bool flag = false;
+            bool isMouseDown = false;
             screenPos = Input.mousePosition;
-            flag = Input.GetMouseButton(0);
+            isMouseDown = Input.GetMouseButton(0);
             if (this.m_wasClicked)
             {
-                if (flag)
+                if (isMouseDown)
                 {
                     if (this.m_isCarryingItem)
                     {
@@ -162,7 +162,7 @@ public class ElementsManager : Singleton<ElementsManager>
                     this.m_wasClicked = false;
                 }
             }
-            else if (flag)
+            else if (isMouseDown)
             {
                 this.m_inputState = InputState.IN_ClickIn;
                 this.m_wasClicked = true;
@@ -172,17 +172,17 @@ public class ElementsManager : Singleton<ElementsManager>
                 this.m_inputState = InputState.IN_Move;
             }
             screenPos = new Vector2(screenPos.x, Util.GetScreenVect().y - screenPos.y);
-            bool flag2 = ((this.m_isCarryingItem && (this.m_inputState == InputState.IN_ClickOut)) ? true : false);
-            foreach (ActiveItem item2 in this.m_elements)
+            bool isDropping = ((this.m_isCarryingItem && (this.m_inputState == InputState.IN_ClickOut)) ? true : false);
+            foreach (ActiveItem item in this.m_elements)
             {
-                if (item2.IsRegisterInput() && item2.GetCollisionRect().resultRect.Contains(screenPos))
+                if (item.IsRegisterInput() && item.GetCollisionRect().resultRect.Contains(screenPos))
                 {
-                    this.HandleInput(item2, screenPos);
+                    this.HandleInput(item, screenPos);
                 }
             }
             if (this.m_isCarryingItem)
             {
-                if (flag2)
+                if (isDropping)
                 {
                     this.m_carryingItem.Return();
                     this.m_isCarryingItem = false;

@@ -31,23 +31,23 @@ public class FontManager : SingletonGameObject<FontManager>
         {
             size = Mathf.FloorToInt(size * (((float)Screen.height) / Util.GetDefaultRes().y));
         }
-        int num = 0;
+        int fontSize = 0;
         for (int i = this.m_fontArray.Length - 1; i >= 0; i--)
         {
             if (this.m_fontArray[i] <= size)
             {
-                num = this.m_fontArray[i];
+                fontSize = this.m_fontArray[i];
                 break;
             }
         }
-        foreach (Font font2 in this.m_fonts)
+        foreach (Font font in this.m_fonts)
         {
-            if (font2.name == (sm_font_name + num))
+            if (font.name == (sm_font_name + fontSize))
             {
-                return font2;
+                return font;
             }
         }
-        item = Resources.Load("Graphics/Fonts/SM_HC2_Font_n_" + num) as Font;
+        item = Resources.Load("Graphics/Fonts/SM_HC2_Font_n_" + fontSize) as Font;
         this.m_fonts.Add(item);
         return item;
     }

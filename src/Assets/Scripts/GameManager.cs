@@ -100,12 +100,12 @@ public class GameManager : SingletonGameObject<GameManager>
         int currentLevel = MainManager.Instance().GetCurrentLevel();
         if (currentLevel < 15)
         {
-            string str = (currentLevel + 1).ToString();
-            if (str.Length < 2)
+            string levelNumber = (currentLevel + 1).ToString();
+            if (levelNumber.Length < 2)
             {
-                str = "0" + str;
+                levelNumber = "0" + levelNumber;
             }
-            string path = "Levels/" + sm_envs[currentLocation] + "/Level_" + str;
+            string path = "Levels/" + sm_envs[currentLocation] + "/Level_" + levelNumber;
             LevelSettings original = Resources.Load(path) as LevelSettings;
             this.m_levelSettings = UnityEngine.Object.Instantiate(original) as LevelSettings;
             MessageManager.Instance().StartGame();
@@ -120,10 +120,10 @@ public class GameManager : SingletonGameObject<GameManager>
         }
         else
         {
-            string str3 = "Levels/" + sm_envs[currentLocation] + "/MiniGame";
-            MiniGameConfig config3 = Resources.Load(str3) as MiniGameConfig;
-            SceneHelper.Instance().CreateMiniGame(config3, this.m_commonSettings);
-            ProgressManager.Instance().SetLevelTime(config3.m_gameTime);
+            string path = "Levels/" + sm_envs[currentLocation] + "/MiniGame";
+            MiniGameConfig config = Resources.Load(path) as MiniGameConfig;
+            SceneHelper.Instance().CreateMiniGame(config, this.m_commonSettings);
+            ProgressManager.Instance().SetLevelTime(config.m_gameTime);
             this.m_isMiniGame = true;
         }
         ProgressManager.Instance().StartGame();
