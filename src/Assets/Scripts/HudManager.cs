@@ -275,7 +275,7 @@ public class HudManager : SingletonGameObject<HudManager>
 
     public void Tick()
     {
-        FrontendManager.Action exitGame;
+        FrontendManager.Action action;
         if (this.m_enabled)
         {
             if (CutsceneManager.Instance().IsActive())
@@ -317,7 +317,7 @@ public class HudManager : SingletonGameObject<HudManager>
                     Instance().PauseButtonPressed(false);
                     GameManager.Instance().OnGameEnd();
                 }
-                exitGame = FrontendManager.Action.MainMenu;
+                action = FrontendManager.Action.MainMenu;
                 this.m_needExit = false;
             }
             else
@@ -326,13 +326,13 @@ public class HudManager : SingletonGameObject<HudManager>
                 {
                     return;
                 }
-                exitGame = this.m_curPanel.Tick(delta);
-                if (exitGame == default(FrontendManager.Action))
+                action = this.m_curPanel.Tick(delta);
+                if (action == default(FrontendManager.Action))
                 {
                     return;
                 }
             }
-            switch (exitGame)
+            switch (action)
             {
                 case FrontendManager.Action.Pause:
                     this.m_curPanel = this.m_pauseMenu;

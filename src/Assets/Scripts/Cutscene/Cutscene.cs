@@ -122,12 +122,12 @@ public class Cutscene : MonoBehaviour
             else if(Input.GetMouseButtonDown(0))
             {
                 int ind = Mathf.FloorToInt(m_curTextTime / m_textDuration);
-                string tmp = ind < m_text.Length ? m_text[ind] : null;
-                if(tmp == null)
+                string text = ind < m_text.Length ? m_text[ind] : null;
+                if(text == null)
                     m_typeAll = true;
                 else
                 {
-                    bool textTyped = (int)(m_textAppearSpeed * (m_curTextTime - m_textDuration * ind)) >= tmp.Length;
+                    bool textTyped = (int)(m_textAppearSpeed * (m_curTextTime - m_textDuration * ind)) >= text.Length;
                     if(!textTyped && !m_typeAll)
                         m_typeAll = true;
                     else

@@ -10,20 +10,20 @@ public class SceneHelper : Singleton<SceneHelper>
 
     private FoodAddinInfo[] FindAddins(string id)
     {
-        List<FoodAddinInfo> span = new List<FoodAddinInfo>(8);
+        List<FoodAddinInfo> addins = new List<FoodAddinInfo>(8);
 
         KitchenIngredientObject[] objects = m_common.GetKitchenIngredientObjectsById(id);
-        foreach (KitchenIngredientObject obj in objects)
+        foreach (KitchenIngredientObject ingredient in objects)
         {
-            if (!obj.GetImage().HasAtlas())
+            if (!ingredient.GetImage().HasAtlas())
             {
-                obj.GetImage().Init(m_common.GetAtlas());
+                ingredient.GetImage().Init(m_common.GetAtlas());
             }
-            FoodAddinInfo ingInfo = new FoodAddinInfo(obj.GetId(), obj.GetImage(), obj.GetSound());
-            span.Add(ingInfo);
+            FoodAddinInfo ingInfo = new FoodAddinInfo(ingredient.GetId(), ingredient.GetImage(), ingredient.GetSound());
+            addins.Add(ingInfo);
         }
         
-        return span.Count > 0 ? span.ToArray() : null;
+        return addins.Count > 0 ? addins.ToArray() : null;
     }
 
     public void CreateLevel()
@@ -130,9 +130,9 @@ public class SceneHelper : Singleton<SceneHelper>
 
     public FoodItem CreateFoodItem(string id, Vector2 pos, int depth)
     {
-        KitchenItemObject obj = m_common.GetKitchenItemObjectById(id);
-        int wasteCost = obj.GetWastebasketCost();
-        bool wasteReduction = obj.CanBeWasted();
+        KitchenItemObject itemObject = m_common.GetKitchenItemObjectById(id);
+        int wasteCost = itemObject.GetWastebasketCost();
+        bool wasteReduction = itemObject.CanBeWasted();
 
         FoodItem foodItem = new FoodItem();
         FoodAddinInfo[] addins = FindAddins(id);
@@ -141,7 +141,7 @@ public class SceneHelper : Singleton<SceneHelper>
             foodItem.SetAddins(addins);
         }
 
-        foodItem.Init(pos, depth, obj, wasteCost, wasteReduction);        
+        foodItem.Init(pos, depth, itemObject, wasteCost, wasteReduction);        
         return foodItem;
     }
 
