@@ -172,7 +172,7 @@ public class ElementsManager : Singleton<ElementsManager>
                 this.m_inputState = InputState.IN_Move;
             }
             screenPos = new Vector2(screenPos.x, Util.GetScreenVect().y - screenPos.y);
-            bool isDropping = ((this.m_isCarryingItem && (this.m_inputState == InputState.IN_ClickOut)) ? true : false);
+            bool isDropping = (this.m_isCarryingItem && (this.m_inputState == InputState.IN_ClickOut));
             foreach (ActiveItem item in this.m_elements)
             {
                 if (item.IsRegisterInput() && item.GetCollisionRect().resultRect.Contains(screenPos))

@@ -29,7 +29,7 @@ public class FontManager : SingletonGameObject<FontManager>
         Font item;
         if (Screen.height != ((int)Util.GetDefaultRes().y))
         {
-            size = Mathf.FloorToInt(size * (((float)Screen.height) / Util.GetDefaultRes().y));
+            size = Mathf.FloorToInt(size * (Screen.height / Util.GetDefaultRes().y));
         }
         int fontSize = 0;
         for (int i = this.m_fontArray.Length - 1; i >= 0; i--)
