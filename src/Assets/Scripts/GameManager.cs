@@ -145,7 +145,7 @@ public class GameManager : SingletonGameObject<GameManager>
     {
         if ((Event.current.type == EventType.Repaint) || (Event.current.type == EventType.MouseDown))
         {
-            GUI.depth = 0x69;
+            GUI.depth = 105;
             if (!this.m_isMiniGame)
             {
                 CustomerManager.Instance().Draw();
