@@ -12,8 +12,7 @@ public class SceneHelper : Singleton<SceneHelper>
     {
         List<FoodAddinInfo> addins = new List<FoodAddinInfo>(8);
 
-        KitchenIngredientObject[] objects = m_common.GetKitchenIngredientObjectsById(id);
-        foreach (KitchenIngredientObject ingredient in objects)
+        foreach (KitchenIngredientObject ingredient in m_common.GetKitchenIngredientObjectsById(id))
         {
             if (!ingredient.GetImage().HasAtlas())
             {
