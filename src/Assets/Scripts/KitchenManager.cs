@@ -172,7 +172,7 @@ public class KitchenManager : Singleton<KitchenManager>
 	
 	public Preparer FindEmptyPreparerWithId(string id)
 	{
-		Preparer holdFood = null;
+		Preparer emptyPreparer = null;
 		foreach(KitchenItem di in m_foodItems)
 		{
 			if(di.GetId() == id)
@@ -180,12 +180,12 @@ public class KitchenManager : Singleton<KitchenManager>
 				Preparer preparer = di as Preparer;
 				if(preparer.isEmpty)
 				{
-					holdFood = preparer;
+					emptyPreparer = preparer;
 					break;
 				}
 			}
 		}
-		return holdFood;
+		return emptyPreparer;
 	}
 
 	
@@ -196,8 +196,8 @@ public class KitchenManager : Singleton<KitchenManager>
 		{
 			if(di.GetId() == id)
 			{
-				Preparer hold = di as Preparer;
-				if(!hold.isEmpty)
+				Preparer preparer = di as Preparer;
+				if(!preparer.isEmpty)
 				{
 					hasEmpty = false;
 					break;
