@@ -222,12 +222,12 @@ public class SimpleImage
 	
 	public bool HasImage()
 	{
-		return (m_image != null) ? true : false;
+		return m_image != null;
 	}
 	
 	public bool HasAtlas()
 	{
-		return (m_atlasImage != null) ? true : false;
+		return m_atlasImage != null;
 	}
 	
 	public Vector2 GetOriginalSize()
