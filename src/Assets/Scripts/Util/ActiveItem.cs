@@ -25,10 +25,10 @@ public class ActiveItem
 
     private static Texture2D m_gizmo = null;
 
-    public ActiveItem(object owner, ScreenRect m_sourceRect)
+    public ActiveItem(object owner, ScreenRect sourceRect)
     {
         m_owner = owner;
-        m_collisRect = new ScreenRect(m_sourceRect);
+        m_collisRect = new ScreenRect(sourceRect);
     }
 
     public ActiveItem(object owner)
@@ -37,9 +37,9 @@ public class ActiveItem
     }
 
 
-    public void SetCollisionRect(ScreenRect m_sourceRect)
+    public void SetCollisionRect(ScreenRect sourceRect)
     {
-        m_collisRect = new ScreenRect(m_sourceRect);
+        m_collisRect = new ScreenRect(sourceRect);
     }
 
     public void Activate()
@@ -82,19 +82,19 @@ public class ActiveItem
         }
     }
 
-    public void ReceiveItem(ActiveItem obj)
+    public void ReceiveItem(ActiveItem item)
     {
         if (OnReceiveItem != null)
         {
-            OnReceiveItem(obj);
+            OnReceiveItem(item);
         }
     }
 
-    public bool CanReceiveItem(ActiveItem obj)
+    public bool CanReceiveItem(ActiveItem item)
     {
         if (OnCanReceiveItem != null)
         {
-            return OnCanReceiveItem(obj);
+            return OnCanReceiveItem(item);
         }
         return false;
     }

@@ -29,8 +29,8 @@ public class TextHelper : Singleton<TextHelper>
             string path = Application.dataPath;
             string str1 = "locs.conf";
             path += ("/StreamingAssets/Config/" + str1);
-            string[] m_filec = File.ReadAllLines(path);        
-            string str2 = m_filec[0];
+            string[] lines = File.ReadAllLines(path);        
+            string str2 = lines[0];
             switch (@str2)
             {
                 case "multi":
