@@ -27,11 +27,9 @@ public class TextHelper : Singleton<TextHelper>
         if (store == StoreManager.Store.NONE)
         {
             string path = Application.dataPath;
-            string str1 = "locs.conf";
-            path += ("/StreamingAssets/Config/" + str1);
+            path += "/StreamingAssets/Config/locs.conf";
             string[] lines = File.ReadAllLines(path);        
-            string str2 = lines[0];
-            switch (@str2)
+            switch (lines[0])
             {
                 case "multi":
                     m_locsConf = LocsConfig.LC_Multi;
@@ -54,8 +52,7 @@ public class TextHelper : Singleton<TextHelper>
         m_textTable = new Hashtable();
 
         string path = Application.dataPath;
-        string str1 = "lang" + GetLanguage() + ".loc";
-        path += ("/StreamingAssets/Lang/" + str1);
+        path += "/StreamingAssets/Lang/lang" + GetLanguage() + ".loc";
         XmlTextReader reader =  XmlHelper.GetXmlTextReader(path, false);
         reader.WhitespaceHandling = WhitespaceHandling.None;
         while (reader.Read())
@@ -106,8 +103,7 @@ public class TextHelper : Singleton<TextHelper>
         Load();
         Profile.Instance().Settings().SetLanguage(lang);
 
-        string path = Application.dataPath;
-        string configPath = path + sm_language_config_path;
+        string configPath = Application.dataPath + sm_language_config_path;
         File.WriteAllText(configPath, m_curLanguage);
     }
 
@@ -115,8 +111,7 @@ public class TextHelper : Singleton<TextHelper>
     {
         if (m_curLanguage == string.Empty)
         {
-            string path = Application.dataPath;
-            string configPath = path + sm_language_config_path;
+            string configPath = Application.dataPath + sm_language_config_path;
             m_curLanguage = File.ReadAllText(configPath);            
         }
         return m_curLanguage;

@@ -28,8 +28,7 @@ public static class XmlHelper
             res = null;
             return reader;
         }
-        string readerText = File.ReadAllText(xmlAssetPath);
-        XmlTextReader xmlTextReader = new XmlTextReader(new StringReader(readerText));
+        XmlTextReader xmlTextReader = new XmlTextReader(new StringReader(File.ReadAllText(xmlAssetPath)));
         xmlTextReader.XmlResolver = null;
         return xmlTextReader;
     }

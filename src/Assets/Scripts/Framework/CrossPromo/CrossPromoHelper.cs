@@ -10,10 +10,9 @@ public class CrossPromoHelper : SingletonGameObject<CrossPromoHelper>
             return;
         }
         bool isShowMessage = false;
-        int count = loseschain;
         int upgraded = Profile.Instance().ProfStatistics().GetStatistics()[Statistics.Key.st_buy_upgrades];
 
-        if ((count > 1) && (upgraded == 0))
+        if ((loseschain > 1) && (upgraded == 0))
         {
             isShowMessage = true;
         }

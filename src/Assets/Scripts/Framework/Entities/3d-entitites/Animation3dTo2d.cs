@@ -42,8 +42,7 @@ public class Animation3dTo2d : MonoBehaviour
 	
 	public void Init()
 	{
-		TextureAtlas textureAtlas = HudManager.Instance().GetHudAtlas();
-		m_image.Init(textureAtlas);
+		m_image.Init(HudManager.Instance().GetHudAtlas());
 		m_rect = Util.ConvertToScreen(m_pos, m_image.GetSize());			
 		m_firework.Init();
 

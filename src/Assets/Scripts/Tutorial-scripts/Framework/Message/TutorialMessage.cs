@@ -91,8 +91,7 @@ public class TutorialMessage
     public virtual void Init()
     {
         m_textLabel.Init();
-        string text = Util.Translate(m_textLabel.GetID());
-        m_textLabel.SetText(text);
+        m_textLabel.SetText(Util.Translate(m_textLabel.GetID()));
 
         if (m_arrowPosition.width > 0)
         {
@@ -227,8 +226,7 @@ public class TutorialMessage
 
     public void OnShowPlayMenu()
     {
-        Profile profile = SingletonGameObject<Profile>.Instance();
-        LevelProgress prog = profile.Progress();
+        LevelProgress prog = SingletonGameObject<Profile>.Instance().Progress();
 
         int openLevel = prog.GetCurrentLevel(false);
         if (openLevel == m_param)
@@ -400,8 +398,7 @@ public class TutorialMessage
 
     public virtual void ResetText()
     {
-        string text = Util.Translate(m_textLabel.GetID());
-        m_textLabel.SetText(text);
+        m_textLabel.SetText(Util.Translate(m_textLabel.GetID()));
     }
 
     public int GetNumber()
