@@ -13,7 +13,7 @@ public class StrokedFont
 	private Vector2 	m_size;
 	
 	private SimpleImage[]	m_digits;
-	private int[]	 		m_array;
+	private int[]	 		m_digitIndices;
 	private float 			m_opacity = 1.0f;
 	private Vector2			m_offset;
 	private Rect			m_rect;
@@ -68,7 +68,7 @@ public class StrokedFont
 	{	
 		if(m_text != text)
 		{
-			m_array = new int[text.Length];
+			m_digitIndices = new int[text.Length];
 			var i = 0;
 			
 			foreach(var c in text)
@@ -77,79 +77,79 @@ public class StrokedFont
 				{
 					case '0':
 					{
-						m_array[i] = 0;
+						m_digitIndices[i] = 0;
 						break;
 					}
 					
 					case '1':
 					{
-						m_array[i] = 1;
+						m_digitIndices[i] = 1;
 						break;
 					}
 					
 					case '2':
 					{
-						m_array[i] = 2;
+						m_digitIndices[i] = 2;
 						break;
 					}
 					
 					case '3':
 					{
-						m_array[i] = 3;
+						m_digitIndices[i] = 3;
 						break;
 					}
 					
 					case '4':
 					{
-						m_array[i] = 4;
+						m_digitIndices[i] = 4;
 						break;
 					}
 					
 					case '5':
 					{
-						m_array[i] = 5;
+						m_digitIndices[i] = 5;
 						break;
 					}
 					
 					case '6':
 					{
-						m_array[i] = 6;
+						m_digitIndices[i] = 6;
 						break;
 					}
 					
 					case '7':
 					{
-						m_array[i] = 7;
+						m_digitIndices[i] = 7;
 						break;
 					}
 					
 					case '8':
 					{
-						m_array[i] = 8;
+						m_digitIndices[i] = 8;
 						break;
 					}
 					
 					case '9':
 					{
-						m_array[i] = 9;
+						m_digitIndices[i] = 9;
 						break;
 					}
 					
 					case '-':
 					{
-						m_array[i] = 10;
+						m_digitIndices[i] = 10;
 						break;
 					}
 					
 					case '+':
 					{
-						m_array[i] = 11;
+						m_digitIndices[i] = 11;
 						break;
 					}
 				
 					default:
 					{
-						m_array[i] = -1;
+						m_digitIndices[i] = -1;
 						break;
 					}
 				}
@@ -176,18 +176,18 @@ public class StrokedFont
 			GUI.color = color;
 		}
 		
-		if(m_array != null)
+		if(m_digitIndices != null)
 		{
-			for(int i = 0; i < m_array.Length; ++i)
+			for(int i = 0; i < m_digitIndices.Length; ++i)
 			{
 				m_currentRect.x = m_rect.x + m_offset.x + 
-					(m_rect.width - m_currentRect.width * m_array.Length - m_digitOffset * Screen.width * (m_array.Length-1)) / 2 + 
+					(m_rect.width - m_currentRect.width * m_digitIndices.Length - m_digitOffset * Screen.width * (m_digitIndices.Length-1)) / 2 + 
 					(m_currentRect.width + m_digitOffset * Screen.width) * i;
 				m_currentRect.y = m_rect.y + m_offset.y;
 
-				if(m_array[i] >= 0)
+				if(m_digitIndices[i] >= 0)
 				{
-					m_digits[m_array[i]].Draw(m_currentRect);
+					m_digits[m_digitIndices[i]].Draw(m_currentRect);
 				}
 			}
 		}
