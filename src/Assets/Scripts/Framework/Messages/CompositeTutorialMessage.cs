@@ -165,7 +165,7 @@ public class CompositeTutorialMessage : TutorialMessage
 
     public override void OnSpoiled(Vector2 pos, ActiveItem ai)
     {
-        if ((m_startEvent == Type.OnSpoiled) && (SingletonGameObject<UpgradesManager>.Instance().GetKitchenUpgrade(2) == true))
+        if ((m_startEvent == Type.OnSpoiled) && (SingletonGameObject<UpgradesManager>.Instance().GetKitchenUpgrade((int)KitchenUpgrade.Type.DustBin) == true))
         {
             m_endEvent = Type.OnSpoiled;
         }
@@ -195,7 +195,7 @@ public class CompositeTutorialMessage : TutorialMessage
             Achieve();
         }
         else if ((m_param == 0) && (m_param2 == 0) && (m_currentMessage ==7) &&
-                 (SingletonGameObject<UpgradesManager>.Instance().GetKitchenUpgrade(0) == true))
+                 (SingletonGameObject<UpgradesManager>.Instance().GetKitchenUpgrade((int)KitchenUpgrade.Type.Autofill) == true))
         {
             Achieve();
         }
