@@ -64,11 +64,11 @@ public class HudMessage
         m_offset = 0.0f;
         if (m_curTime <= m_downTime)
         {
-            m_offset = 1f - (float)(m_curTime / (float)m_downTime);
+            m_offset = 1f - (m_curTime / m_downTime);
         }
         else if (m_curTime >= m_downTime + m_showTime)
         {
-            m_offset = 1f - ((float)(m_totalTime - m_curTime) / (float)m_hideTime);
+            m_offset = 1f - ((m_totalTime - m_curTime) / m_hideTime);
         }
 
         m_offset *= m_background.GetRect().y + m_background.GetRect().height;
