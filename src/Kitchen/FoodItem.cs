@@ -79,8 +79,7 @@ public class FoodItem : KitchenItem
 	// add - RECEIVEITEM
 	void OnReceiveItem(ActiveItem item)
 	{
-		KitchenItem ki = (item.GetOwner() as KitchenItem);
-		string otherId = ki.GetId();
+		string otherId = (item.GetOwner() as KitchenItem).GetId();
 
 		bool result = false;
 		FoodItem.FoodAddIn fai = CheckCanTakeItemCreate(otherId, out result);
@@ -116,8 +115,7 @@ public class FoodItem : KitchenItem
 				if(m_foodAddIns[i].m_isEmpty)
 				{
 					result = true;
-					int index = 1<<i;
-					m_addInsCode|=index;
+					m_addInsCode|=1<<i;
 					return m_foodAddIns[i];
 				}
 				result = false;
