@@ -205,13 +205,13 @@ public class SystemMessageManager : SingletonGameObject<SystemMessageManager>
 
     if (m_active || m_wating)
     {
-      Color col = GUI.color;
-      Color c = Color.black;
-      c.a = m_backOpacity;
+      Color oldColor = GUI.color;
+      Color backColor = Color.black;
+      backColor.a = m_backOpacity;
 
-      GUI.color = c;
+      GUI.color = backColor;
       m_pixel.Draw();
-      GUI.color = col;
+      GUI.color = oldColor;
     }
 
     if (m_active)
