@@ -154,8 +154,8 @@ public class ProfilePlayers : IStorable
         Singleton<SoundManager>.Instance().SetEffectVolume(m_soundVs[player]);
         Singleton<SoundManager>.Instance().SetMusicVolume(m_musicVs[player]);
 
-        SingletonGameObject<Profile>.Instance().Settings().SetCursor(m_cursors[player] == 1 ? true : false);
-        SingletonGameObject<MainManager>.Instance().SetCursor(m_cursors[player] == 1 ? true : false);
+        SingletonGameObject<Profile>.Instance().Settings().SetCursor(m_cursors[player] == 1);
+        SingletonGameObject<MainManager>.Instance().SetCursor(m_cursors[player] == 1);
     }
 
     public int GetCurrentPlayer()
@@ -209,7 +209,7 @@ public class ProfilePlayers : IStorable
 
     public bool GetMode()
     {
-        return m_mode[m_curPlayer] == 1 ? true : false;
+        return m_mode[m_curPlayer] == 1;
     }
 
     public int GetScoops()

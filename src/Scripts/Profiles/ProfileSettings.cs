@@ -104,7 +104,7 @@ public class ProfileSettings : IStorable
     }
     public bool GetFullScreen()
     {
-        return (m_fullScreen == 1 ? true : false);
+        return (m_fullScreen == 1);
     }
 
     public void SetCursor(bool system)
@@ -114,6 +114,6 @@ public class ProfileSettings : IStorable
     }
     public bool GetCursor()
     {
-        return (m_cursor == 1 ? true : false);
+        return (m_cursor == 1);
     }
 }

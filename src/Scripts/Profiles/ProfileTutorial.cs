@@ -80,6 +80,6 @@ public class ProfileTutorial : IStorable
     public bool IsTutorialItemComplited(int n)
     {
         if (m_tutorialItemList == null) Load();
-        return (m_tutorialItemList [n] == 1 ? true : false);
+        return (m_tutorialItemList [n] == 1);
     }
 }

@@ -19,7 +19,7 @@ public class ProfileUpgrades : IStorable
                 m_locationUpgrades[i, j] = storage.GetInt(playerName + sm_location_upgrades + i + "_" + j, 0);
 
         for(int i = 0; i < m_kitchenUpgrades.Length; ++i)
-            m_kitchenUpgrades[i] = storage.GetInt(playerName + sm_kitchen_upgrades + i, 0) == 1 ? true : false;
+            m_kitchenUpgrades[i] = storage.GetInt(playerName + sm_kitchen_upgrades + i, 0) == 1;
 
     }
 
