@@ -130,10 +130,10 @@ public class DynamicButton : ButtonWithText
 	{
 		m_state=active;
 	}
-	public void SetSettings(float f,float b, float scale)
+	public void SetSettings(float forwardTime,float backTime, float scale)
 	{
-		m_forwardTime=f;
-		m_backTime=b;
+		m_forwardTime=forwardTime;
+		m_backTime=backTime;
 		m_maxScale=scale;
 	}
 	public void SetType(bool pressed)

@@ -223,13 +223,13 @@ public class UpgradeMenu : FrontendPanel
 		}
 		if(m_switchButton.GetCurrentState()==0)
 		{
-			int curPlayer=SingletonGameObject<MainManager>.Instance().GetCurrentLocation();
+			int curLocation=SingletonGameObject<MainManager>.Instance().GetCurrentLocation();
 			for(int i=0;i<m_upgradeButtons.Length;++i)
 			{
-				int lvl=SingletonGameObject<UpgradesManager>.Instance().GetGrade(curPlayer,i);
+				int lvl=SingletonGameObject<UpgradesManager>.Instance().GetGrade(curLocation,i);
 				if(lvl<3 && m_upgradeButtons[i].Tick(delta))
 				{
-					if(SingletonGameObject<UpgradesManager>.Instance().BuyLocationUpgrade(curPlayer,i,++lvl))
+					if(SingletonGameObject<UpgradesManager>.Instance().BuyLocationUpgrade(curLocation,i,++lvl))
 					{
                 				m_starEffect.Play();	
                 				m_secondEffect.Play();	

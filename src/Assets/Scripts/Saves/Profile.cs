@@ -116,13 +116,13 @@ public class Profile : SingletonGameObject<Profile>
 
 	public void DeletePlayer(int player)
 	{
-		string str = this.m_players.GetPlayerNames()[player];
+		string playerName = this.m_players.GetPlayerNames()[player];
 		this.m_players.DeletePlayer(player);
-		this.m_progress.DeletePlayer(str);
-		this.m_upgrades.DeletePlayer(str);
-		this.m_profStatistics.DeletePlayer(str);
-		this.m_achievements.DeletePlayer(str);
-		this.m_tutorial.DeletePlayer(str);
+		this.m_progress.DeletePlayer(playerName);
+		this.m_upgrades.DeletePlayer(playerName);
+		this.m_profStatistics.DeletePlayer(playerName);
+		this.m_achievements.DeletePlayer(playerName);
+		this.m_tutorial.DeletePlayer(playerName);
 	}
 
 	public bool IsFullGame()
