@@ -149,26 +149,26 @@ public class BinaryStorage : Singleton<BinaryStorage>
 	{
 		List<byte> list = new List<byte>();
 		list.AddRange(this.GetBytes(this.m_keyInt.Count));
-		foreach (KeyValuePair<string, int> current in this.m_keyInt)
+		foreach (KeyValuePair<string, int> entry in this.m_keyInt)
 		{
-			list.AddRange(this.GetBytes(current.Key.Length * 2));
-			list.AddRange(this.GetBytes(current.Key));
-			list.AddRange(this.GetBytes(current.Value));
+			list.AddRange(this.GetBytes(entry.Key.Length * 2));
+			list.AddRange(this.GetBytes(entry.Key));
+			list.AddRange(this.GetBytes(entry.Value));
 		}
 		list.AddRange(this.GetBytes(this.m_keyFloat.Count));
-		foreach (KeyValuePair<string, float> current2 in this.m_keyFloat)
+		foreach (KeyValuePair<string, float> entry in this.m_keyFloat)
 		{
-			list.AddRange(this.GetBytes(current2.Key.Length * 2));
-			list.AddRange(this.GetBytes(current2.Key));
-			list.AddRange(this.GetBytes(current2.Value));
+			list.AddRange(this.GetBytes(entry.Key.Length * 2));
+			list.AddRange(this.GetBytes(entry.Key));
+			list.AddRange(this.GetBytes(entry.Value));
 		}
 		list.AddRange(this.GetBytes(this.m_keyString.Count));
-		foreach (KeyValuePair<string, string> current3 in this.m_keyString)
+		foreach (KeyValuePair<string, string> entry in this.m_keyString)
 		{
-			list.AddRange(this.GetBytes(current3.Key.Length * 2));
-			list.AddRange(this.GetBytes(current3.Key));
-			list.AddRange(this.GetBytes(current3.Value.Length * 2));
-			list.AddRange(this.GetBytes(current3.Value));
+			list.AddRange(this.GetBytes(entry.Key.Length * 2));
+			list.AddRange(this.GetBytes(entry.Key));
+			list.AddRange(this.GetBytes(entry.Value.Length * 2));
+			list.AddRange(this.GetBytes(entry.Value));
 		}
 		return list.ToArray();
 	}
@@ -197,40 +197,40 @@ public class BinaryStorage : Singleton<BinaryStorage>
 		{
 			using (FileStream fileStream = File.OpenRead(this.GetSavePath()))
 			{
-				byte[] array = new byte[fileStream.Length];
-				fileStream.Read(array, 0, Convert.ToInt32(fileStream.Length));
-				array = this.DecryptData(array);
-				using (MemoryStream memoryStream = new MemoryStream(array))
+				byte[] data = new byte[fileStream.Length];
+				fileStream.Read(data, 0, Convert.ToInt32(fileStream.Length));
+				data = this.DecryptData(data);
+				using (MemoryStream memoryStream = new MemoryStream(data))
 				{
 					BinaryReader binaryReader = new BinaryReader(memoryStream);
 					int intCount = binaryReader.ReadInt32();
 					for (int i = 0; i < intCount; i++)
 					{
-						int count = binaryReader.ReadInt32();
-						byte[] bytes = binaryReader.ReadBytes(count);
-						string intKey = this.GetString(bytes);
+						int keyLength = binaryReader.ReadInt32();
+						byte[] keyBytes = binaryReader.ReadBytes(keyLength);
+						string intKey = this.GetString(keyBytes);
 						int value = binaryReader.ReadInt32();
 						this.m_keyInt.Add(intKey, value);
 					}
 					int floatCount = binaryReader.ReadInt32();
 					for (int j = 0; j < floatCount; j++)
 					{
-						int count2 = binaryReader.ReadInt32();
-						byte[] bytes2 = binaryReader.ReadBytes(count2);
-						string floatKey = this.GetString(bytes2);
-						byte[] bytes3 = binaryReader.ReadBytes(4);
-						float value2 = BitConverter.ToSingle(bytes3, 0);
-						this.m_keyFloat.Add(floatKey, value2);
+						int keyLength = binaryReader.ReadInt32();
+						byte[] keyBytes = binaryReader.ReadBytes(keyLength);
+						string floatKey = this.GetString(keyBytes);
+						byte[] valueBytes = binaryReader.ReadBytes(4);
+						float value = BitConverter.ToSingle(valueBytes, 0);
+						this.m_keyFloat.Add(floatKey, value);
 					}
 					int stringCount = binaryReader.ReadInt32();
 					for (int k = 0; k < stringCount; k++)
 					{
-						int count3 = binaryReader.ReadInt32();
-						byte[] bytes4 = binaryReader.ReadBytes(count3);
-						string stringKey = this.GetString(bytes4);
-						int count4 = binaryReader.ReadInt32();
-						byte[] bytes5 = binaryReader.ReadBytes(count4);
-						string stringValue = this.GetString(bytes5);
+						int keyLength = binaryReader.ReadInt32();
+						byte[] keyBytes = binaryReader.ReadBytes(keyLength);
+						string stringKey = this.GetString(keyBytes);
+						int valueLength = binaryReader.ReadInt32();
+						byte[] valueBytes = binaryReader.ReadBytes(valueLength);
+						string stringValue = this.GetString(valueBytes);
 						this.m_keyString.Add(stringKey, stringValue);
 					}
 				}
@@ -257,16 +257,16 @@ public class BinaryStorage : Singleton<BinaryStorage>
 
 	private byte[] GetBytes(string stringValue)
 	{
-		byte[] array = new byte[stringValue.Length * 2];
-		Buffer.BlockCopy(stringValue.ToCharArray(), 0, array, 0, array.Length);
-		return array;
+		byte[] bytes = new byte[stringValue.Length * 2];
+		Buffer.BlockCopy(stringValue.ToCharArray(), 0, bytes, 0, bytes.Length);
+		return bytes;
 	}
 
 	private string GetString(byte[] bytes)
 	{
-		char[] array = new char[bytes.Length / 2];
-		Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
-		return new string(array);
+		char[] chars = new char[bytes.Length / 2];
+		Buffer.BlockCopy(bytes, 0, chars, 0, bytes.Length);
+		return new string(chars);
 	}
 
 	private byte[] EncryptData(byte[] data)
@@ -309,13 +309,13 @@ public class BinaryStorage : Singleton<BinaryStorage>
 
 	private string GetSavePath()
 	{
-		string text = string.Empty;
-		text = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-		text += "/Dortarex/Happy Chef 2";
-		if (!Directory.Exists(text))
+		string directory = string.Empty;
+		directory = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+		directory += "/Dortarex/Happy Chef 2";
+		if (!Directory.Exists(directory))
 		{
-			Directory.CreateDirectory(text);
+			Directory.CreateDirectory(directory);
 		}
-		return text + "/hc2_save.dat";
+		return directory + "/hc2_save.dat";
 	}
 }
