@@ -73,8 +73,7 @@ public class Statistics
 
     public void Merge(Statistics stat)
     {
-        Array keys = Enum.GetValues(typeof(Key));
-        foreach (Key key in keys)
+        foreach (Key key in Enum.GetValues(typeof(Key)))
         {
             if ((int)key < ((int)Key.st_max_win_chain) || key == Key.st_levels_played)
             {
