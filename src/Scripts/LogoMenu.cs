@@ -62,42 +62,42 @@ public class LogoMenu : MonoBehaviour
                 fs = File.OpenRead(path + i.ToString() + ".jpg");
             }
                         
-            byte[] bb  = new byte[fs.Length];
-            fs.Read(bb, 0, bb.Length);
+            byte[] bytes  = new byte[fs.Length];
+            fs.Read(bytes, 0, bytes.Length);
 
-            Texture2D tt = new Texture2D(4, 4);
-            tt.LoadImage(bb);
+            Texture2D texture = new Texture2D(4, 4);
+            texture.LoadImage(bytes);
 
-			m_size.x = tt.width / Util.GetDefaultRes().x;
-			m_size.y = tt.height / Util.GetDefaultRes().y;
+			m_size.x = texture.width / Util.GetDefaultRes().x;
+			m_size.y = texture.height / Util.GetDefaultRes().y;
 
             m_pos.x = (1.0f - m_size.x) / 2.0f;
             m_pos.y = (1.0f - m_size.y) / 2.0f;
             
-            SimpleImage im = new SimpleImage(tt, m_pos, m_size);
-            m_screens.Add(im);
+            SimpleImage image = new SimpleImage(texture, m_pos, m_size);
+            m_screens.Add(image);
 
             fs.Close();
         }
 
-        FileStream fls = File.OpenRead(path + Singleton<TextHelper>.Instance().GetLanguage() + ".png");
+        FileStream languageFile = File.OpenRead(path + Singleton<TextHelper>.Instance().GetLanguage() + ".png");
 
-        byte[] bbs = new byte[fls.Length];
-        fls.Read(bbs, 0, bbs.Length);
+        byte[] languageBytes = new byte[languageFile.Length];
+        languageFile.Read(languageBytes, 0, languageBytes.Length);
 
-        Texture2D tts = new Texture2D(4, 4);
-        tts.LoadImage(bbs);
+        Texture2D languageTexture = new Texture2D(4, 4);
+        languageTexture.LoadImage(languageBytes);
 
-        m_size.x = tts.width / Util.GetDefaultRes().x;
-        m_size.y = tts.height / Util.GetDefaultRes().y;
+        m_size.x = languageTexture.width / Util.GetDefaultRes().x;
+        m_size.y = languageTexture.height / Util.GetDefaultRes().y;
 
         m_pos.x = (1.0f - m_size.x) / 2.0f;
         m_pos.y = (1.0f - m_size.y) / 2.0f;
         
-        SimpleImage ima = new SimpleImage(tts, m_pos, m_size);
-        m_screens.Add(ima);
+        SimpleImage languageImage = new SimpleImage(languageTexture, m_pos, m_size);
+        m_screens.Add(languageImage);
 
-        fls.Close();
+        languageFile.Close();
     }
 
     private void Init()
