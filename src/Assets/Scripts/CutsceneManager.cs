@@ -53,7 +53,7 @@ public class CutsceneManager : Singleton<CutsceneManager>
         {
             this.UnloadCutscene(true);
             int currentLocation = MainManager.Instance().GetCurrentLocation();
-            if ((currentLocation > 0) && !Profile.Instance().Progress().IsLevelPlayed(currentLocation * 15))
+            if ((currentLocation > 0) && !Profile.Instance().Progress().IsLevelPlayed(currentLocation * Consts.CountButtonsInFrontend))
             {
                 this.LoadScene(MainManager.Instance().GetCurrentLocation());
             }

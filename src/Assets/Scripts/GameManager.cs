@@ -98,7 +98,7 @@ public class GameManager : SingletonGameObject<GameManager>
     {
         int currentLocation = MainManager.Instance().GetCurrentLocation();
         int currentLevel = MainManager.Instance().GetCurrentLevel();
-        if (currentLevel < 15)
+        if (currentLevel < Consts.CountButtonsInFrontend)
         {
             string levelNumber = (currentLevel + 1).ToString();
             if (levelNumber.Length < 2)

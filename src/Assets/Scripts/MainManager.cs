@@ -79,7 +79,7 @@ public class MainManager : SingletonGameObject<MainManager>
 	public bool IsMiniGame()
 	{
 		// hack
-		return m_curLevel == 15;
+		return m_curLevel == Consts.CountButtonsInFrontend;
 	}
 	public int GetCurrentLevel()
 	{
@@ -87,7 +87,7 @@ public class MainManager : SingletonGameObject<MainManager>
 	}
 	public int GetRealLevel()
 	{
-		return m_curLevel + 15*m_currentLocation;
+		return m_curLevel + Consts.CountButtonsInFrontend*m_currentLocation;
 	}
 	public void SetCurrentLevel(int level)
 	{

@@ -18,9 +18,9 @@ public class AllStarsAchievements : Achievement
 
 			if(prog.IsLocationComplited(location))
 			{
-				for (int i = 0; i < 15; ++i)
+				for (int i = 0; i < Consts.CountButtonsInFrontend; ++i)
 				{
-					if (!prog.IsComplitedWithStar(location * 15 + i))
+					if (!prog.IsComplitedWithStar(location * Consts.CountButtonsInFrontend + i))
 					{
 						ach = false;
 						break;
@@ -37,7 +37,7 @@ public class AllStarsAchievements : Achievement
 
 	public override int GetGoal()
 	{
-		return 15;
+		return Consts.CountButtonsInFrontend;
 	}
 
 	public override int GetCurrent()
@@ -45,13 +45,13 @@ public class AllStarsAchievements : Achievement
 		LevelProgress prog = Profile.Instance().Progress();
 
 		int n = 0;
-		int loc_count = prog.GetCurrentLevel(false) / 15 + 1;
+		int loc_count = prog.GetCurrentLevel(false) / Consts.CountButtonsInFrontend + 1;
 		for (int i = 0; i < loc_count; ++i) //jump over locations
 		{
 			int c = 0;
-			for (int j = 0; j < 15; ++j)
+			for (int j = 0; j < Consts.CountButtonsInFrontend; ++j)
 			{
-				if (prog.IsComplitedWithStar(i * 15 + j))
+				if (prog.IsComplitedWithStar(i * Consts.CountButtonsInFrontend + j))
 					++c;
 			}
 

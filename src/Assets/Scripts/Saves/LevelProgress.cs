@@ -217,7 +217,7 @@ public class LevelProgress : IStorable
 
 	public bool IsLocationComplited(int location)
 	{
-		return this.IsLevelsCompleted() || this.m_currentLevel >= 15 * (location + 1);
+		return this.IsLevelsCompleted() || this.m_currentLevel >= Consts.CountButtonsInFrontend * (location + 1);
 	}
 
 	public bool IsLevelsCompleted()
