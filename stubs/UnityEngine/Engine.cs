@@ -91,8 +91,7 @@ namespace UnityEngine
 		// Adds the components a [RequireComponent] asks for and the object lacks.
 		internal static void AddRequiredComponents(GameObject go, Component component, bool awaken)
 		{
-			object[] attributes = component.GetType().GetCustomAttributes(typeof(RequireComponent), true);
-			foreach (RequireComponent attribute in attributes)
+			foreach (RequireComponent attribute in component.GetType().GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				Type required = attribute.m_Type0;
 				if (required == null || (object)go.GetComponent(required) != null)

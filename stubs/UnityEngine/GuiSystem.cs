@@ -492,8 +492,7 @@ namespace UnityEngine
 
 		private static float AlignedX(Rect position, float textWidth, GUIStyle style)
 		{
-			TextAnchor a = style == null ? TextAnchor.UpperLeft : style.alignment;
-			switch (a)
+			switch (style == null ? TextAnchor.UpperLeft : style.alignment)
 			{
 				case TextAnchor.UpperCenter:
 				case TextAnchor.MiddleCenter:
@@ -510,8 +509,7 @@ namespace UnityEngine
 
 		private static float AlignedY(Rect position, float textHeight, GUIStyle style)
 		{
-			TextAnchor a = style == null ? TextAnchor.UpperLeft : style.alignment;
-			switch (a)
+			switch (style == null ? TextAnchor.UpperLeft : style.alignment)
 			{
 				case TextAnchor.MiddleLeft:
 				case TextAnchor.MiddleCenter:

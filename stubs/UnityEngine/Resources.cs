@@ -42,8 +42,7 @@ namespace UnityEngine
 				return null;
 			}
 			// Placed in the cache before its data is read so that assets referring to each other resolve to one object.
-			Object asset = LoadFile(key, file);
-			return asset;
+			return LoadFile(key, file);
 		}
 
 		public static void UnloadAsset(Object assetToUnload)
