@@ -431,8 +431,7 @@ namespace UnityEngine
 					Debug.LogError("Resources.Load: " + file + " must hold a JSON object.");
 					return null;
 				}
-				JsonElement components;
-				if (root.TryGetProperty("components", out components))
+				if (root.TryGetProperty("components", out _))
 				{
 					GameObject prefab = CreateGameObject(root, true, file, assetName);
 					cache[key] = prefab;
