@@ -327,7 +327,7 @@ public class HudManager : SingletonGameObject<HudManager>
                     return;
                 }
                 action = this.m_curPanel.Tick(delta);
-                if (action == default(FrontendManager.Action))
+                if (action == FrontendManager.Action.Default)
                 {
                     return;
                 }
